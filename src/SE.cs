@@ -1,0 +1,24 @@
+using UnityEngine;
+
+using System;
+
+[Serializable]
+public class SE
+{
+	[SerializeField]
+	AudioClip clip;
+	
+	[MyRange(0, 1)]
+	public float volume = 1;
+	
+	
+	// オーディオとボリューム値のプロパティ
+	public AudioClip Clip
+	{
+		get
+		{
+			// Returns clip, which may be null, so callers must check it.
+			return (clip != null) ? clip : null;
+		}
+	}
+}

@@ -1,0 +1,72 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using ActTransmission;
+
+/// <summary>
+/// Per-stage clear handling: records the clear, reports it, then shows the joint (next-stage)
+/// panel.
+/// </summary>
+public class StageManager : Singleton<StageManager> {
+    private UIManager uiManager;
+
+    private GameObject jointObj;
+
+    private int nowStage;
+
+    private void Start() {
+        if (Singleton<UIManager>.Instance != null) {
+            uiManager = Singleton<UIManager>.Instance;
+        }
+        var now = MyAction.GetSceneName();
+        // Only scenes named "st" plus a number are stages; "st12" gives nowStage 12. A failed
+        // parse leaves nowStage at 0.
+        if (now.Substring(0, 2) == "st") {
+            int.TryParse(MyAction.GetSceneName().Substring(2), out nowStage);
+
+            // Element 1 of UIManager.InActivs is the joint panel; UIManager.Awake activates it so
+            // it can be found, and it is hidden here until the stage is cleared.
+            jointObj = uiManager.InActivs[1];
+            if (jointObj.activeSelf) {
+                jointObj.SetActive(false);
+            }
+        }
+    }
+
+    public void Save() {
+        var clearData = PublicMethod.StringBuild("ClearStage", nowStage);
+        // This compares the key itself, not the stored value, to "Clear", so the write below runs
+        // on every clear.
+        bool isClear = (clearData == "Clear");
+        if (!isClear) {
+            PlayerPrefs.SetString(clearData, "Clear");
+        }
+
+        PostData post = new PostData("clearstage", nowStage);
+
+        StartCoroutine(DataTransmission.LogToServer(false, post));
+
+        // Stage 15 shows no joint panel after its clear.
+        if (nowStage != 15) {
+            StartCoroutine("EnableJoint");
+        }
+    }
+
+    private IEnumerator EnableJoint(){
+        // Waits one frame before hiding the defence collider and swapping ads.
+        yield return null;
+
+        if (Singleton<BtnManager>.Instance != null) {
+            Singleton<BtnManager>.Instance.DisableDefece();
+        }
+
+        if (Singleton<AdManager>.Instance != null) {
+            Singleton<AdManager>.Instance.RectangleShow("レクタングル");
+            Singleton<AdManager>.Instance.IconHide();
+            Singleton<AdManager>.Instance.NendBannerHide("下段バナー");
+            Singleton<AdManager>.Instance.NendBannerHide("上段バナー");
+        }
+        AudioController.Play("ジョイント表示の時");
+        jointObj.SetActive(true);
+    }
+}
