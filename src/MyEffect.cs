@@ -255,7 +255,7 @@ public static class MyEffect
 		if (cb != null) { cb(); }
 	}
 
-	public static IEnumerator AlphaFade(tk2dSprite _sprite, float _time, float _targetA = 255, Action cb = null)
+	public static IEnumerator AlphaFade(this tk2dSprite _sprite, float _time, float _targetA = 255, Action cb = null)
 	{
 		float addTime = 0;
 
@@ -273,7 +273,7 @@ public static class MyEffect
 		if (cb != null) { cb(); }
 	}
 
-	public static IEnumerator AlphaFade(UI2DSprite _sprite, float _time, float _targetA = 255, Action cb = null)
+	public static IEnumerator AlphaFade(this UI2DSprite _sprite, float _time, float _targetA = 255, Action cb = null)
 	{
 		float addTime = 0;
 

@@ -8,6 +8,29 @@ using ActTransmission;
 /// panel.
 /// </summary>
 public class StageManager : Singleton<StageManager> {
+    // ステージ13のアイテム番号（"Item" + 番号）。ball はコレクション番号も兼ねる
+    public class ThirteenStage {
+        public const int glass = 0;
+        public const int dail = 1;
+        public const int carbon = 2;
+        public const int memo = 3;
+        public const int ball = 4;
+    }
+
+    // ステージ14のアイテム番号（タイルは UnMatchTile で 0～2 の順に戻す）
+    public class FifteenStage {
+        public const int tile_4 = 0;
+        public const int tile_A = 1;
+        public const int tile_B = 2;
+        public const int bottol = 3;
+    }
+
+    // ステージ15のアイテム番号
+    public class TenStage {
+        public const int handle = 0;
+        public const int matatabi = 1;
+    }
+
     private UIManager uiManager;
 
     private GameObject jointObj;

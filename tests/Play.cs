@@ -1,0 +1,32 @@
+// Drives the example's scenes in-process: a fresh store, the printed lines kept, typed commands.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Play
+{
+    protected readonly List<string> Lines = new List<string>();
+
+    /// <summary>Boots into a scene with a fresh store holding the given saved strings.</summary>
+    protected void Start(string scene, params string[] saved)
+    {
+        Engine.Output = Lines.Add;
+        PlayerPrefs.FilePath = null;
+        for (int i = 0; i + 1 < saved.Length; i += 2) PlayerPrefs.SetString(saved[i], saved[i + 1]);
+        Player.Boot(scene, null);
+    }
+
+    protected void Do(params string[] commands)
+    {
+        foreach (var c in commands) Player.Command(c);
+    }
+
+    protected bool Printed(string text) => Lines.Any(l => l.Contains(text));
+
+    protected static GameObject Find(string name) => GameObject.Find(name);
+
+    protected static T Get<T>(string name) where T : class => Engine.Objects.First(g => g.name == name).GetComponent<T>();
+}
