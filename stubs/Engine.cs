@@ -112,9 +112,17 @@ namespace UnityEngine
             if (m == null) return false;
             object r;
             try { r = m.Invoke(b, args); }
-            catch (TargetInvocationException e) { throw new Exception(b.GetType().Name + "." + method + ": " + e.InnerException.Message, e.InnerException); }
+            catch (TargetInvocationException e) { Error(b, method, e.InnerException); return true; }
             if (r is IEnumerator e2) StartCoroutine(b, e2);
             return true;
+        }
+
+        /// <summary>As in Unity, an exception in a script is printed and the rest of the frame runs on.</summary>
+        static void Error(MonoBehaviour b, string method, Exception e)
+        {
+            Print("error " + b.GetType().Name + "." + method + ": " + e.GetType().Name + ": " + e.Message);
+            var at = e.StackTrace?.Split('\n').FirstOrDefault();
+            if (at != null) Print("  " + at.Trim());
         }
 
         internal static void Register(GameObject g) => objects.Add(g);
@@ -155,7 +163,10 @@ namespace UnityEngine
             if (c.frame == frame) return;
             if (Time.time < c.wakeAt || (c.waitFor != null && !c.waitFor.done)) return;
             c.frame = frame; c.waitFor = null;
-            if (!c.routine.MoveNext()) { c.done = true; return; }
+            bool more;
+            try { more = c.routine.MoveNext(); }
+            catch (Exception e) { Error(c.owner, c.routine.GetType().Name, e); more = false; }
+            if (!more) { c.done = true; return; }
             switch (c.routine.Current)
             {
                 case WaitForSeconds w: c.wakeAt = Time.time + w.seconds; break;
