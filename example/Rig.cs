@@ -217,7 +217,7 @@ public class Rig
     public tk2dSprite Door(int room, float x, float y)
     {
         var door = Put(Tk("BgDoor", "bg_door_close", null, 0, 0, 3).Tap3D(200, 400), room, x, y);
-        var mark = Tk("GotoNextMark", "next_mark", door.transform, 0, 0, -0.5f).Tap3D(100, 100).Alpha(0);
+        var mark = Tk("GoToNextMark", "next_mark", door.transform, 0, 0, -0.5f).Tap3D(100, 100).Alpha(0);
         mark.enabled = false;
         mark.collider.enabled = false;
         Game.Set("bgDoor", door).Set("gotoNextMark", mark);
