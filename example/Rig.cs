@@ -84,8 +84,8 @@ public class Rig
         var wordsText = Label("WordsText", "", words.transform, 0, 0, -0.1f);
         var charaImage = UISprite("CharaImage", "chara", words.transform, -2.4f, 0.9f, -0.1f);
         var face = UISprite("Face", "chara_face", charaImage.transform, 0, 0, -0.1f);
-        btn.wordsClose = UISprite("WordsClose", "ui_words_close", null, 5.8f, 1.8f, -6.6f).Tap2D();
-        btn.wordsAdbance = UISprite("WordsAdbance", "ui_words_next", null, 5.8f, 1.8f, -6.6f).Tap2D();
+        btn.wordsClose = UISprite("WordsClose", "ui_words_close", words.transform, 2.6f, -0.8f, -0.1f).Tap2D();
+        btn.wordsAdbance = UISprite("WordsAdbance", "ui_words_next", words.transform, 2.6f, -0.8f, -0.1f).Tap2D();
         btn.wordsCollider = wordsCollider;
         if (gameDataJson == null) gameDataJson = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameData.json"));
         var gameData = ScriptableObject.CreateInstance<GameData>();
