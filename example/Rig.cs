@@ -56,6 +56,7 @@ public class Rig
         Obj("StageManager").Add<StageManager>();
         Obj("ItemManager").Add<ItemManager>();
         var action = rig.Action = Obj("PlayerAction").Add<PlayerAction>();
+        Obj("SeceneChange").Add<SeceneChange>();
 
         // 部屋移動・閉じるボタン
         var toolBar = Obj("ToolBar", null, 0, 9.6f, -6);

@@ -56,11 +56,16 @@ public static partial class Scenes
         Cameras();
         Obj("UIManager").Add<UIManager>().Set("inActivs", new GameObject[0]).fadeAnime = ScreenFade(false, Color.black);
         var select = Obj("SelectManager").Add<SelectManager>();
+        Obj("SoundManager").Add<SoundManager>()
+            .Set("bgm_list", new[] { new BGM { volume = 0.5f }.Set("clip", new AudioClip { name = "Select" }), new BGM().Set("clip", new AudioClip { name = "Stage" }) })
+            .Set("se_list", "Btn Door Key Drawer Lock Clear".Split(' ').Select(n => new SE().Set("clip", new AudioClip { name = n })).ToArray());
+        Obj("SeceneChange").Add<SeceneChange>();
         for (int i = 0; i < 15; i++)
         {
             float x = 1.2f + 2 * (i % 3), y = 8.4f - 1.6f * (i / 3);
             UI2D("st" + (i + 1), null, x, y).Button(() => select.MoveScene());
             UI2D("ClearMark" + (i + 1), null, x + 0.4f, y + 0.4f, -1);
+            if (i < 10) Sr("Clear" + (i + 1), "clear", null, x - 0.4f, y + 0.4f, -1).enabled = false;
         }
     }
 
