@@ -99,17 +99,18 @@ namespace UnityEngine
             for (; t != null; t = t.BaseType)
             {
                 var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
+                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Count(p => !p.IsOptional) <= args && args <= x.GetParameters().Length);
                 if (m != null) return m;
             }
             return null;
         }
 
-        /// <summary>Calls a message by name, as Unity does; an IEnumerator result runs as a coroutine.</summary>
+        /// <summary>Calls a message by name, as Unity does; optional parameters left out take their defaults, and an IEnumerator result runs as a coroutine.</summary>
         public static bool Send(MonoBehaviour b, string method, params object[] args)
         {
             var m = FindMethod(b.GetType(), method, args.Length);
             if (m == null) return false;
+            args = args.Concat(m.GetParameters().Skip(args.Length).Select(p => p.DefaultValue)).ToArray();
             object r;
             try { r = m.Invoke(b, args); }
             catch (TargetInvocationException e) { Error(b, method, e.InnerException); return true; }
