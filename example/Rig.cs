@@ -156,7 +156,8 @@ public class Rig
         action.Set("tk2dCamera", GameObject.Find("Main Camera").GetComponent<tk2dCamera>())
             .Set("bgCamera", GameObject.Find("BG Camera").GetComponent<tk2dCamera>()).Set("uiCamera", uiCamera)
             .Set("スワイプを使うか", PlayerAction.isUseSwipe.使用しない).Set("加速度を取得するか", PlayerAction.isUseAccelerate.取得しない);
-        game.Set("tk2dFade", tkFade).Set("flashLight", flashLight);
+        // CloseBook runs on every close button, so every stage binds a book (off screen unless Book puts one).
+        game.Set("tk2dFade", tkFade).Set("flashLight", flashLight).Set("book", Tk("Book", "bg_book_up1", null, -10, -10));
         return rig;
     }
 

@@ -414,7 +414,7 @@ public class Stage11 : GameManager
         if (this.itemManager.UseItemCheck("st11_karikari", false))
         {
             this.itemManager.UseItemViewDisable("st11_karikari");
-            // Input stays blocked from this point; nothing in this class turns it back on.
+            // Input stays blocked until FadeOutCatFood, once the cat has come.
             this.btnManager.EnableDefence();
             this.StartCoroutine(MyEffect.AlphaFade(this.bgCatFood, 0.5f));
             // The cat animation starts 1 second after the dish fade begins, then the food fades
@@ -471,6 +471,7 @@ public class Stage11 : GameManager
                 this.StartCoroutine(MyEffect.AlphaFade(this.bgCatFoodChikin, 0.5f, 0));
                 break;
         }
+        this.btnManager.DisableDefece();
     }
 
     protected override void SetStartSerif()
