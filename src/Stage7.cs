@@ -34,9 +34,8 @@ public class Stage7 : GameManager {
 
     protected override void StagePerStart()
     {
-        // Unlike the other rooms, nothing here runs the opening talk; it is only stored in the
-        // delegate.
         converSation = SetStartSerif;
+        StartCoroutine("LateSetSerif");
     }
 
     IEnumerator LateSetSerif()
