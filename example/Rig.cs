@@ -157,8 +157,9 @@ public class Rig
         action.Set("tk2dCamera", GameObject.Find("Main Camera").GetComponent<tk2dCamera>())
             .Set("bgCamera", GameObject.Find("BG Camera").GetComponent<tk2dCamera>()).Set("uiCamera", uiCamera)
             .Set("スワイプを使うか", PlayerAction.isUseSwipe.使用しない).Set("加速度を取得するか", PlayerAction.isUseAccelerate.取得しない);
-        // CloseBook runs on every close button, so every stage binds a book (off screen unless Book puts one).
-        game.Set("tk2dFade", tkFade).Set("flashLight", flashLight).Set("book", Tk("Book", "bg_book_up1", null, -10, -10));
+        game.Set("tk2dFade", tkFade).Set("flashLight", flashLight);
+        // CloseBook runs on every close button, so every stage has the book (off screen unless Book puts it in a close-up).
+        rig.Book(null);
         return rig;
     }
 
@@ -204,10 +205,17 @@ public class Rig
             .Set("tenkeyLamp", lamp).Set("tapTenkeyCount", new int[n]).Set("tenkeyAnswer", answer);
     }
 
-    /// <summary>The book: its two sides turn pages once it is open; two page sprites fade while turning.</summary>
+    /// <summary>The book: its two sides turn pages once it is open; two page sprites fade while turning. It sits above the close button.</summary>
     public void Book(Transform parent)
     {
-        var book = Tk("Book", "bg_book_up1", parent, 0, 0, -0.1f);
+        var old = GameObject.Find("Book");
+        if (old != null)
+        {
+            old.transform.parent = parent;
+            old.transform.localPosition = new Vector3(0, 0.7f, -0.1f);
+            return;
+        }
+        var book = Tk("Book", "bg_book_up1", parent, -10, -10, -0.1f);
         Tk("BookLeftSide", "", book.transform, -1.6f, 0, -0.1f).Tap3D(320, 600).Alpha(0);
         Tk("BookRightSide", "", book.transform, 1.6f, 0, -0.1f).Tap3D(320, 600).Alpha(0);
         var pages = new[] { Tk("BookPage0", "bg_book_page0", book.transform, -1.6f, 0, -0.05f).Alpha(0),

@@ -43,8 +43,6 @@ public static partial class Scenes
             Obj("Item" + items[i], pick.transform, 0, 0, -0.1f).transform.Tap3D(200, 200);
         }
 
-        // 閉じるたびに CloseBook が呼ばれるので本を置く（開く場所はない）
-        rig.Book(rig.CloseUp("UpBook", "bg_book").transform);
 
         s.Set("bgTenkey", tenkey).Set("bgKeyHall", keyHall).Set("catEye", catEye).Set("balls", balls).Set("drawer", drawer)
             .Set("catFont", new UIFont { name = "cat_font" }).Set("textAnswer", new List<string> { "KITTY" });

@@ -33,9 +33,9 @@ public static partial class Scenes
         rig.CloseUp("UpCat", "st6_cat_up");
 
         // 本: 閉じるボタンに掛からないよう少し上に、右ページにヒント
-        var book = Obj("BookStand", rig.CloseUp("UpBook", "st6_book_up").transform, 0, 0.7f, 0).transform;
+        var book = rig.CloseUp("UpBook", "st6_book_up").transform;
         rig.Book(book);
-        var hintPage = Sr("HintPage", "st6_book_hint", book, 1.6f, 0, -0.25f).Alpha(0);
+        var hintPage = Sr("HintPage", "st6_book_hint", book, 1.6f, 0.7f, -0.25f).Alpha(0);
 
         s.Set("hintPage", hintPage).Set("bgCat", cat).Set("bgCandy", candy)
             .Set("rockerDoor", new[] { rockerClose, rockerOpen })

@@ -32,8 +32,6 @@ public static partial class Scenes
         var memoUp = Sr("Item1", "st7_memo", rig.ItemUp("st7_memo").transform, 0, 0.5f, -0.1f);
         Obj("Itemst7_memo", memoUp.transform, 0, 0, -0.05f).transform.Tap3D(200, 200);
 
-        // 閉じるたびに GameManager.CloseBook が本の絵を戻す: この部屋に開く本はないので見えない所に置く
-        s.Set("book", Tk("Book", "bg_book_up1", null, 0, 0, 0, false));
         s.Set("frontPicture", front).Set("backPicture", back).Set("frameCover", new[] { cover, coverOpen })
             .Set("bgMemo", memo).Set("screw", screws).Set("answerColor", new[] { "3", "1", "4", "2" });
     }

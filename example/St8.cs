@@ -46,8 +46,6 @@ public static partial class Scenes
         var sause = Sr("Item0", "st8_sause", rig.ItemUp("st8_sause").transform, 0, 0.5f, -0.1f);
         Obj("Itemst8_sause", sause.transform, 0, 0, -0.05f).transform.Tap3D(200, 200);
 
-        // 閉じるたびに GameManager.CloseBook が本の絵を戻す: この部屋に開く本はないので見えない所に置く
-        s.Set("book", Tk("Book", "bg_book_up1", null, 0, 0, 0, false));
         s.Set("tenkeyUpBtn", new tk2dSprite[0]).Set("tenkeyDownBtn", new tk2dSprite[0]).Set("tenkeyLamp", lamp)
             .Set("tenkeyAnswer", answer);
         s.Set("steakPicture", new[] { steak }).Set("source", new[] { source }).Set("inputNobBtn", buttons)
