@@ -196,7 +196,7 @@ public class Rig
             number[i] = Tk("TenkeyBtn" + i, "tenkey_n_0", parent, x, 0, -0.1f).Tap3D();
             down[i] = Tk("TenkeyBtnDown" + i, "tenkey_down", parent, x, -1.2f, -0.1f).Tap3D();
         }
-        var ok = Sr("TenkeyOkBtn", "tenkey_ok", parent, 0, -2.6f, -0.1f).Tap3D();
+        var ok = Sr("TenkeyOkBtn", "tenkey_ok", parent, 0, -2.2f, -0.1f).Tap3D();
         var lamp = Tk("TenkeyLamp", "bg_door_lamp_close", parent, 0, 2.6f, -0.1f);
         Game.Set("tenkeyUpBtn", up).Set("tenkeyDownBtn", down).Set("tenkeyNumber", number).Set("tnkeyOkBtn", ok)
             .Set("tenkeyLamp", lamp).Set("tapTenkeyCount", new int[n]).Set("tenkeyAnswer", answer);
@@ -206,8 +206,8 @@ public class Rig
     public void Book(Transform parent)
     {
         var book = Tk("Book", "bg_book_up1", parent, 0, 0, -0.1f);
-        Tk("BookLeftSide", "", book.transform, -1.6f, 0, -0.1f).Tap3D(320, 600).Alpha(0);
-        Tk("BookRightSide", "", book.transform, 1.6f, 0, -0.1f).Tap3D(320, 600).Alpha(0);
+        Tk("BookLeftSide", "", book.transform, -1.6f, 0, -0.1f).Tap3D(320, 560).Alpha(0);
+        Tk("BookRightSide", "", book.transform, 1.6f, 0, -0.1f).Tap3D(320, 560).Alpha(0);
         var pages = new[] { Tk("BookPage0", "bg_book_page0", book.transform, -1.6f, 0, -0.05f).Alpha(0),
                             Tk("BookPage1", "bg_book_page1", book.transform, 1.6f, 0, -0.05f).Alpha(0) };
         Game.Set("book", book).Set("bookPage", pages);
