@@ -18,7 +18,7 @@ public class St15Tests : Play
     void ToCovers(params string[] saved)
     {
         Talk(saved);
-        Do("tap Gimmic_UpTenkey", "type KITTY", "tap TenkeyOkBtn", "tap BtnClose", "tap BgDoor", "wait 1",
+        Do("tap Gimmic_UpTenkey", "type KITTY", "tap TenkeyOkBtn", "wait 1", "tap BtnClose", "tap BgDoor", "wait 1",
            "tap BtnLeft", "tap st15_handle_ssitem", "tap Itemst15_handle", "tap BtnRight", "tap BtnRight");
     }
 
@@ -65,7 +65,7 @@ public class St15Tests : Play
         Assert.False(door.collider.enabled);
 
         // Five characters at most: the sixth on is cut off, so this is the right text.
-        Do("type KITTYCAT", "tap TenkeyOkBtn", "tap BtnClose");
+        Do("type KITTYCAT", "tap TenkeyOkBtn", "wait 1", "tap BtnClose");
         Assert.True(Printed("typed KITTY"));
         Assert.Null(Find("UIInput"));
         Do("tap BgDoor", "wait 1");
