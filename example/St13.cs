@@ -67,7 +67,6 @@ public static partial class Scenes
         s.Set("bgDial", bgDial).Set("bgShelfS", shelf).Set("shelfSLocker", locker).Set("pushSprite", push)
             .Set("fire", new[] { flame, fire }).Set("protection", protection).Set("bgCat", cat).Set("bgCandy", candy)
             .Set("answer", new[] { 5, 8, 2, 0, 4, 1, 7 })
-            .Set("tenkeyUpBtn", new tk2dSprite[0]).Set("tenkeyDownBtn", new tk2dSprite[0])
-            .Set("book", Tk("Book", "bg_book_up1", null, -30, 4.8f, -1)); // CloseBook はどの閉じるでも本の絵を戻す
+            .Set("tenkeyUpBtn", new tk2dSprite[0]).Set("tenkeyDownBtn", new tk2dSprite[0]);
     }
 }

@@ -65,7 +65,6 @@ public static partial class Scenes
         s.Set("pushSwitch", switches).Set("bgTenkey", panel).Set("bgShelfS", shelf).Set("cushion", cushions)
             .Set("bgOnSofaTile", sofaTile).Set("panelBoard", new[] { board, frame }).Set("setTile", slots)
             .Set("items", new[] { items[0], items[1], items[2] }).Set("tenkeyLamp", lamp)
-            .Set("tileAnswer", new[] { "st14_tile_A", "st14_tile_4", "st14_tile_B" })
-            .Set("book", Tk("Book", "bg_book_up1", null, -30, 4.8f, -1)); // CloseBook はどの閉じるでも本の絵を戻す
+            .Set("tileAnswer", new[] { "st14_tile_A", "st14_tile_4", "st14_tile_B" });
     }
 }
