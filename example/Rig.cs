@@ -58,7 +58,7 @@ public class Rig
         var action = rig.Action = Obj("PlayerAction").Add<PlayerAction>();
 
         // 部屋移動・閉じるボタン
-        var toolBar = Obj("ToolBar", null, 0, 9.6f, -6);
+        var toolBar = Obj("ToolBar", null, 0, 0, -6); // ToolBarManager pins it to the top
         toolBar.Add<ToolBarManager>();
         btn.btn = new[]
         {
@@ -84,8 +84,8 @@ public class Rig
         var wordsText = Label("WordsText", "", words.transform, 0, 0, -0.1f);
         var charaImage = UISprite("CharaImage", "chara", words.transform, -2.4f, 0.9f, -0.1f);
         var face = UISprite("Face", "chara_face", charaImage.transform, 0, 0, -0.1f);
-        btn.wordsClose = UISprite("WordsClose", "ui_words_close", null, 5.8f, 1.8f, -6.6f).Tap2D();
-        btn.wordsAdbance = UISprite("WordsAdbance", "ui_words_next", null, 5.8f, 1.8f, -6.6f).Tap2D();
+        btn.wordsClose = UISprite("WordsClose", "ui_words_close", words.transform, 2.6f, -0.8f, -0.1f).Tap2D();
+        btn.wordsAdbance = UISprite("WordsAdbance", "ui_words_next", words.transform, 2.6f, -0.8f, -0.1f).Tap2D();
         btn.wordsCollider = wordsCollider;
         if (gameDataJson == null) gameDataJson = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameData.json"));
         var gameData = ScriptableObject.CreateInstance<GameData>();
@@ -156,7 +156,8 @@ public class Rig
         action.Set("tk2dCamera", GameObject.Find("Main Camera").GetComponent<tk2dCamera>())
             .Set("bgCamera", GameObject.Find("BG Camera").GetComponent<tk2dCamera>()).Set("uiCamera", uiCamera)
             .Set("スワイプを使うか", PlayerAction.isUseSwipe.使用しない).Set("加速度を取得するか", PlayerAction.isUseAccelerate.取得しない);
-        game.Set("tk2dFade", tkFade).Set("flashLight", flashLight);
+        // Every stage's GameManager holds a book (any close-up close shuts it); Book() puts a stage's own on screen.
+        game.Set("tk2dFade", tkFade).Set("flashLight", flashLight).Set("book", Tk("Book", "bg_book_up1", null, -30, 4.8f));
         return rig;
     }
 
@@ -196,7 +197,7 @@ public class Rig
             number[i] = Tk("TenkeyBtn" + i, "tenkey_n_0", parent, x, 0, -0.1f).Tap3D();
             down[i] = Tk("TenkeyBtnDown" + i, "tenkey_down", parent, x, -1.2f, -0.1f).Tap3D();
         }
-        var ok = Sr("TenkeyOkBtn", "tenkey_ok", parent, 0, -2.6f, -0.1f).Tap3D();
+        var ok = Sr("TenkeyOkBtn", "tenkey_ok", parent, 0, -2.3f, -0.1f).Tap3D(); // clear of the close button
         var lamp = Tk("TenkeyLamp", "bg_door_lamp_close", parent, 0, 2.6f, -0.1f);
         Game.Set("tenkeyUpBtn", up).Set("tenkeyDownBtn", down).Set("tenkeyNumber", number).Set("tnkeyOkBtn", ok)
             .Set("tenkeyLamp", lamp).Set("tapTenkeyCount", new int[n]).Set("tenkeyAnswer", answer);
