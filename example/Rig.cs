@@ -59,7 +59,7 @@ public class Rig
         Obj("SeceneChange").Add<SeceneChange>();
 
         // 部屋移動・閉じるボタン
-        var toolBar = Obj("ToolBar", null, 0, 9.6f, -6);
+        var toolBar = Obj("ToolBar", null, 0, 0, -6); // ToolBarManager pins it to the top
         toolBar.Add<ToolBarManager>();
         btn.btn = new[]
         {
