@@ -27,12 +27,13 @@ namespace UnityEngine
 
         public static void Print(string line) => Output(line);
 
-        /// <summary>Forgets every object, coroutine, invoke and the clock (tests start fresh).</summary>
+        /// <summary>Forgets every object, coroutine, invoke, the clock and the input (a fresh start).</summary>
         public static void Reset()
         {
             foreach (var g in objects.ToArray()) Object.Destroy(g);
             objects.Clear(); coroutines.Clear(); invokes.Clear();
             frame = 0; pendingLoad = null; Application.loadedLevelName = null;
+            Input.acceleration = default(Vector3); Input.touches = new Touch[0]; Input.mouseButtonDown = false;
         }
 
         /// <summary>Loads a scene at once: what the player does at boot.</summary>
