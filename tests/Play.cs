@@ -28,5 +28,17 @@ public abstract class Play
 
     protected static GameObject Find(string name) => GameObject.Find(name);
 
+    /// <summary>The words window's text as it stands (part of the line while it types out).</summary>
+    protected static string Said => Get<UILabel>("WordsText").text;
+
+    /// <summary>The stage is saved as cleared, posted, and the joint panel shows its number.</summary>
+    protected void Cleared(int stage)
+    {
+        Assert.True(Printed("saved ClearStage" + stage + " = Clear"));
+        Assert.True(Printed("server post clearstage " + stage));
+        Assert.Equal("joint_n_" + stage, Get<UISprite>("JointStageNo").spriteName);
+        Assert.NotNull(Find("Joint"));
+    }
+
     protected static T Get<T>(string name) where T : class => Engine.Objects.First(g => g.name == name).GetComponent<T>();
 }

@@ -15,13 +15,12 @@ public class St10Tests : Play
         void Update() => SawOff |= !Target.collider.enabled;
     }
 
-    string Says => Get<UILabel>("WordsText").text;
 
     /// <summary>Lets the game run until the words read the text (at most 3 s).</summary>
     bool Shows(string text)
     {
-        for (int i = 0; i < 90 && Says != text; i++) Engine.Frame();
-        return Says == text;
+        for (int i = 0; i < 90 && Said != text; i++) Engine.Frame();
+        return Said == text;
     }
 
     static string[] Turn(params string[] sides)
@@ -45,9 +44,7 @@ public class St10Tests : Play
         Do("wait 1", "tap BtnClose", "tap BtnRight", "tap Gimmic_UpTenkey",
            "tap TenkeyBtnUp0", "tap TenkeyBtnDown1", "tap TenkeyBtn2", "tap TenkeyBtn2", "tap TenkeyOkBtn", "wait 1",
            "tap BtnClose", "tap Gimmic_UpFloorBox", "tap st10_vase_ssitem", "tap Itemst10_vase", "wait 1");
-        Assert.True(Printed("saved ClearStage10 = Clear"));
-        Assert.True(Printed("server post clearstage 10"));
-        Assert.Equal("joint_n_10", Get<UISprite>("JointStageNo").spriteName);
+        Cleared(10);
     }
 
     [Fact]

@@ -8,7 +8,6 @@ public class St11Tests : Play
 
     void Pick(string ssitem, string item) => Do("tap " + ssitem, "wait 1", "tap " + item, "wait 1");
 
-    static string Words => Get<UILabel>("WordsText").text;
 
     static bool Defence => Get<BtnManager>("BtnManager").defenceCollier.collider.enabled;
 
@@ -19,10 +18,7 @@ public class St11Tests : Play
         Open();
         Do("tap BtnLeft", "tap BtnLeft", "tap BtnLeft", "tap Gimmic_UpTenkey", "wait 1", "type NYANKO", "tap TenkeyOkBtn", "wait 1", "tap BtnClose");
         Pick("st11_memo_ssitem", "Itemst11_memo");
-        Assert.True(Printed("saved ClearStage11 = Clear"));
-        Assert.True(Printed("server post clearstage 11"));
-        Assert.NotNull(Find("Joint"));
-        Assert.Equal("joint_n_11", Get<UISprite>("JointStageNo").spriteName);
+        Cleared(11);
     }
 
     [Fact]
@@ -38,7 +34,7 @@ public class St11Tests : Play
         Assert.True(Printed("SE 不正解音"));
         Assert.True(Defence);
         Do("wait 1.5");
-        Assert.Equal("答えを入力するみたいね。", Words);
+        Assert.Equal("答えを入力するみたいね。", Said);
         Assert.False(Defence);
         Assert.False(Find("st11_memo_ssitem").collider.enabled);
         Do("tap BtnClose");
@@ -58,14 +54,14 @@ public class St11Tests : Play
         Do("tap st11_catfood", "wait 1", "tap SetFilm", "wait 1");
         var film = Get<SpriteRenderer>("SetFilm");
         Assert.False(film.enabled);
-        Assert.Equal("袋の裏は何だか読みにくいわね…。", Words);
+        Assert.Equal("袋の裏は何だか読みにくいわね…。", Said);
         Do("tap OwnItemBox1", "tap SetFilm", "wait 1");
         Assert.True(film.enabled);
         Assert.False(Get<UISprite>("OwnItem1").enabled);
         Do("tap st11_catfood_back", "wait 1");
-        Assert.Equal("キャットフードの袋ね。裏にも何か書いてあるかしら。", Words);
+        Assert.Equal("キャットフードの袋ね。裏にも何か書いてあるかしら。", Said);
         Do("tap st11_catfood", "wait 1");
-        Assert.Equal("フィルムを重ねたら、袋の裏の文字が読めるわ！", Words);
+        Assert.Equal("フィルムを重ねたら、袋の裏の文字が読めるわ！", Said);
     }
 
     [Fact]
@@ -84,7 +80,7 @@ public class St11Tests : Play
         Do("wait 4");
         Assert.False(Defence);
         Do("tap st11_cat_dish", "wait 1");
-        Assert.Equal("猫が何か持ってきているわ。", Words);
+        Assert.Equal("猫が何か持ってきているわ。", Said);
         Do("tap WordsClose", "tap Candyssitem", "wait 1");
         Pick("st6_candy2", "Itemst6_ball_notCol");
         Assert.True(Printed("anime Cat: st11CatAway"));

@@ -10,7 +10,6 @@ public class St12Tests : Play
 
     int Count(string text) => Lines.Count(l => l.Contains(text));
 
-    static string Words => Get<UILabel>("WordsText").text;
 
     [Fact]
     public void TheMelodyShowsTheBoxAndTheVaseClears()
@@ -21,10 +20,7 @@ public class St12Tests : Play
         Keys("W4", "B2", "W2", "W0");
         Do("wait 1", "tap st12_tsubossitem", "wait 1", "tap Itemst12_tsubo", "wait 1");
         Assert.True(Printed("SE 6_ラ") && Printed("SE 4_ファ#"));
-        Assert.True(Printed("saved ClearStage12 = Clear"));
-        Assert.True(Printed("server post clearstage 12"));
-        Assert.NotNull(Find("Joint"));
-        Assert.Equal("joint_n_12", Get<UISprite>("JointStageNo").spriteName);
+        Cleared(12);
     }
 
     [Fact]
@@ -33,7 +29,7 @@ public class St12Tests : Play
         Start("st12");
         Open();
         Do("tap Gimmic_UpPhone", "wait 1");
-        Assert.Equal("電話が鳴っているわ。出てみようかしら。", Words);
+        Assert.Equal("電話が鳴っているわ。出てみようかしら。", Said);
         Assert.True(Count("SE st12_電話鳴る") >= 4);
         Do("tap st12_phone0");
         int rings = Count("SE st12_電話鳴る");
@@ -49,7 +45,7 @@ public class St12Tests : Play
         Assert.Equal(rings, Count("SE st12_電話鳴る"));
         Assert.Null(Find("PhoneSoundEffect"));
         Do("tap BtnClose", "tap Gimmic_UpPhone", "wait 1.5");
-        Assert.Equal("受話器から音が聞こえるわ。何かのメロディみたい。", Words);
+        Assert.Equal("受話器から音が聞こえるわ。何かのメロディみたい。", Said);
     }
 
     [Fact]
@@ -60,7 +56,7 @@ public class St12Tests : Play
         Do("tap BtnRight", "tap Gimmic_UpPiano", "wait 1");
         Keys("W0", "W4", "B2", "W2");
         Do("wait 0.5");
-        Assert.Equal("このメロディじゃないみたい。", Words);
+        Assert.Equal("このメロディじゃないみたい。", Said);
         Assert.True(Get<BtnManager>("BtnManager").defenceCollier.collider.enabled);
         Do("wait 0.5");
         Assert.Null(Find("PianoBox"));
@@ -69,6 +65,6 @@ public class St12Tests : Play
         Keys("B5", "W6");
         Assert.True(Printed("SE 1_ド#") && Printed("SE 8_ド"));
         Do("wait 1", "tap BtnClose", "tap Gimmic_UpPiano", "wait 1.5");
-        Assert.Equal("正しいメロディね！ピアノから箱が出てきたわ。", Words);
+        Assert.Equal("正しいメロディね！ピアノから箱が出てきたわ。", Said);
     }
 }

@@ -34,9 +34,7 @@ public class St13Tests : Play
             "tap Gimmic_UpShelfS", "wait 1", "tap st13_memo_ssitem", "wait 1", "tap Item3", "wait 1");
 
         Assert.True(Printed("saved Collection4 = true"));
-        Assert.True(Printed("saved ClearStage13 = Clear"));
-        Assert.True(Printed("server post clearstage 13"));
-        Assert.Equal("joint_n_13", Find("JointStageNo").GetComponent<UISprite>().spriteName);
+        Cleared(13);
     }
 
     [Fact]

@@ -35,9 +35,7 @@ public class St14Tests : Play
         Do("wait 1", "tap st14_board", "wait 1", "tap st14_bottol_ssitem", "wait 1", "tap Item3", "wait 1");
 
         Assert.True(Printed("anime BoardFrame"));
-        Assert.True(Printed("saved ClearStage14 = Clear"));
-        Assert.True(Printed("server post clearstage 14"));
-        Assert.Equal("joint_n_14", Find("JointStageNo").GetComponent<UISprite>().spriteName);
+        Cleared(14);
     }
 
     [Fact]

@@ -11,7 +11,6 @@ public class St6Tests : Play
         Do("wait 2", "tap WordsAdbance", "wait 1", "tap WordsAdbance", "wait 1", "tap WordsClose");
     }
 
-    static string Words => Get<UILabel>("WordsText").text;
 
     [Fact]
     public void TypedWordOpensTheLockerAndClears()
@@ -19,9 +18,7 @@ public class St6Tests : Play
         Begin();
         Do("tap RockerDoorClose", "wait 1", "type LUCKY", "tap TenkeyOkBtn", "wait 1", "tap BtnClose", "wait 1",
            "tap RockerDoorClose", "tap RockerDoorOpen", "wait 1");
-        Assert.Equal("Clear", PlayerPrefs.GetString("ClearStage6", ""));
-        Assert.True(Printed("server post clearstage 6"));
-        Assert.True(Find("Joint").activeSelf);
+        Cleared(6);
     }
 
     [Fact]
@@ -30,9 +27,9 @@ public class St6Tests : Play
         Begin();
         Do("tap RockerDoorClose", "wait 1", "type HELLOWORLD", "tap TenkeyOkBtn", "wait 0.2");
         Assert.True(Printed("typed HELLO") && !Printed("typed HELLOW"));
-        Assert.Equal("違うみたい…。", Words);
+        Assert.Equal("違うみたい…。", Said);
         Do("wait 1");
-        Assert.Equal("答えを入力するみたいね。", Words);
+        Assert.Equal("答えを入力するみたいね。", Said);
 
         Do("type cat", "tap TenkeyOkBtn", "wait 3");
         Assert.Equal(new Vector3(3.2f, 4.8f, -1), Find("UpCat").transform.position);
@@ -42,7 +39,7 @@ public class St6Tests : Play
         int mews = Lines.Count(l => l == "SE 猫の鳴き声");
 
         Do("tap BtnClose", "wait 1", "tap RockerDoorClose", "wait 1", "type CAT", "tap TenkeyOkBtn", "wait 0.2");
-        Assert.Equal("違うみたい…。", Words);
+        Assert.Equal("違うみたい…。", Said);
         Do("wait 2");
         Assert.Equal(mews, Lines.Count(l => l == "SE 猫の鳴き声"));
         Assert.Equal("bg_door_lamp_close", Get<tk2dSprite>("TenkeyLamp").GetCurrentSpriteDef().name);
@@ -73,7 +70,7 @@ public class St6Tests : Play
         Assert.Equal("bg_book_up2", book.GetCurrentSpriteDef().name);
         Do("tap BookRightSide", "wait 1", "tap BookRightSide", "wait 1.5");
         Assert.Equal(1f, hint.color.a);
-        Assert.Equal("このページに何か書いてあるわ。ヒントかしら？", Words);
+        Assert.Equal("このページに何か書いてあるわ。ヒントかしら？", Said);
         Do("tap BookLeftSide", "wait 1");
         Assert.Equal(0f, hint.color.a);
         Do("tap BookLeftSide", "wait 1", "tap BookLeftSide", "wait 1");

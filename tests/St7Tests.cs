@@ -4,7 +4,6 @@ using Xunit;
 
 public class St7Tests : Play
 {
-    static string Words => Get<UILabel>("WordsText").text;
 
     void ScrewsShown()
     {
@@ -17,14 +16,12 @@ public class St7Tests : Play
     {
         Start("st7");
         Do("wait 2");
-        Assert.Equal("額縁がネジで留められている部屋ね。", Words);
+        Assert.Equal("額縁がネジで留められている部屋ね。", Said);
         Do("tap WordsClose");
         ScrewsShown();
         Do("tap OwnItemBox1", "tap st7_screw_3", "tap st7_screw_1", "tap st7_screw_4", "tap st7_screw_2", "wait 1",
            "tap st7_picture_close", "tap st7_memo_ss_2", "wait 1", "tap Itemst7_memo", "wait 1");
-        Assert.Equal("Clear", PlayerPrefs.GetString("ClearStage7", ""));
-        Assert.True(Printed("server post clearstage 7"));
-        Assert.True(Find("Joint").activeSelf);
+        Cleared(7);
     }
 
     [Fact]
@@ -41,9 +38,9 @@ public class St7Tests : Play
         Do("tap OwnItemBox1", "tap st7_screw_1", "tap st7_screw_2", "tap st7_screw_3");
         Assert.False(Get<Collider>("st7_screw_2").enabled);
         Do("tap st7_screw_4", "wait 0.4");
-        Assert.Equal("外す順番が違うみたい。", Words);
+        Assert.Equal("外す順番が違うみたい。", Said);
         Do("wait 1");
-        Assert.Equal("絵の裏に色の違うネジが4本あるわ。", Words);
+        Assert.Equal("絵の裏に色の違うネジが4本あるわ。", Said);
         for (int i = 1; i <= 4; i++) Assert.True(Get<Collider>("st7_screw_" + i).enabled);
         Assert.False(Get<Collider>("st7_picture_close").enabled);
 

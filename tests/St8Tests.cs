@@ -24,9 +24,7 @@ public class St8Tests : Play
         Do("tap Gimmic_UpSafe", "wait 1");
         Press("5297");
         Do("wait 0.5", "tap safe_close", "tap safe_open", "wait 1");
-        Assert.Equal("Clear", PlayerPrefs.GetString("ClearStage8", ""));
-        Assert.True(Printed("server post clearstage 8"));
-        Assert.True(Find("Joint").activeSelf);
+        Cleared(8);
     }
 
     [Fact]

@@ -24,7 +24,6 @@ public class St9Tests : Play
         "tap OwnItemBox1", "tap SetPaper0", "tap OwnItemBox2", "tap SetPaper2", "tap OwnItemBox3", "tap SetPaper1", "wait 1",
     };
 
-    string Says => Get<UILabel>("WordsText").text;
 
     void Begin()
     {
@@ -41,10 +40,7 @@ public class St9Tests : Play
         Do(Pins);
         Do("tilt -1 0 0", "tilt 0 0 -1", "wait 1", "tap BtnClose", "tap st9_step_ssitem", "tap Itemst9_step",
            "tap BtnRight", "tap OwnItemBox1", "tap SetStep", "tap st9_memo_ssitem", "tap Itemst9_memo", "wait 1");
-        Assert.True(Printed("saved ClearStage9 = Clear"));
-        Assert.True(Printed("server post clearstage 9"));
-        Assert.Equal("joint_n_9", Get<UISprite>("JointStageNo").spriteName);
-        Assert.NotNull(Find("Joint"));
+        Cleared(9);
     }
 
     [Fact]
@@ -54,7 +50,7 @@ public class St9Tests : Play
         // In room 2 the step place stays empty without the step, and the memo is out of reach.
         Do("tap BtnRight", "tap BtnRight", "tap SetStep", "tap st9_memo_ssitem", "wait 1");
         Assert.False(Get<SpriteRenderer>("SetStep").enabled);
-        Assert.Equal("メモが高いところにあって届かないわ。", Says);
+        Assert.Equal("メモが高いところにあって届かないわ。", Said);
         Assert.True(Find("Item_st9_memo").transform.position.x < 0);
         // In room 1 a tilt does nothing while no paper is pinned, nor does a slot tapped with none selected.
         Do("tap WordsClose", "tap BtnLeft", "tilt 1 0 0", "tap Gimmic_UpRocker", "tap SetPaper0");
@@ -69,7 +65,7 @@ public class St9Tests : Play
         Begin();
         Do(Papers);
         Do(Pins);
-        Assert.Equal("紙が全部そろったわ。傾けてみたらどうかしら？", Says);
+        Assert.Equal("紙が全部そろったわ。傾けてみたらどうかしら？", Said);
         // Too weak, then strong but in room 2: still shut.
         Do("tilt 0.7 0 -0.7", "tap BtnClose", "tap BtnRight", "tilt 0.9 0 -0.4");
         Assert.Null(Find("OpenRocker"));
@@ -77,7 +73,7 @@ public class St9Tests : Play
         Do("tap BtnLeft", "wait 1");
         Assert.NotNull(Find("OpenRocker"));
         Assert.Null(Find("Gimmic_UpRocker"));
-        Assert.Equal("ロッカーが開いたわ！", Says);
+        Assert.Equal("ロッカーが開いたわ！", Said);
         // Once: a later tilt brings no line back.
         Do("tap WordsClose", "tilt 0 0 -1", "tilt -1 0 0");
         Assert.Null(Find("Words"));

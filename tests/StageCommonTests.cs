@@ -6,7 +6,6 @@ using Xunit;
 
 public class StageCommonTests : Play
 {
-    static string Said => Get<UILabel>("WordsText").text;
     static float X(string name) => Find(name).transform.position.x;
     static string Sprite(string name) => Get<UISprite>(name).spriteName;
 
@@ -98,9 +97,7 @@ public class StageCommonTests : Play
         {
             Start("st1");
             Do(Stages1To5Tests.St1);
-            Assert.Equal("Clear", PlayerPrefs.GetString("ClearStage1"));
-            Assert.True(Printed("server post clearstage 1"));
-            Assert.Equal("joint_n_1", Sprite("JointStageNo"));
+            Cleared(1);
             Lines.Clear();
             Do("tap " + button, "wait 1");
             Assert.True(Printed("scene " + scene), button);

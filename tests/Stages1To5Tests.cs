@@ -25,15 +25,6 @@ public class Stages1To5Tests : Play
         "tap BgStringM", "wait 1", "tap BtnClose", "tap BgStringP", "wait 1", "tap BtnClose", "tap BtnRight" };
     static readonly string[] SixLampTaps = { "tap BgFloorLamp", "tap BgFloorLamp", "tap BgFloorLamp", "tap BgFloorLamp", "tap BgFloorLamp", "tap BgFloorLamp" };
 
-    static string Said => Get<UILabel>("WordsText").text;
-
-    void Cleared(int stage)
-    {
-        Assert.True(Printed("saved ClearStage" + stage + " = Clear"));
-        Assert.True(Printed("server post clearstage " + stage));
-        Assert.Equal("joint_n_" + stage, Get<UISprite>("JointStageNo").spriteName);
-        Assert.NotNull(Find("Joint"));
-    }
 
     [Fact]
     public void Stage1TiltMemoClearsThenNextLoadsStage2()
