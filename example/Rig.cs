@@ -17,10 +17,7 @@ public class Rig
     static string gameDataJson;
 
     public GameManager Game;
-    public BtnManager Btn;
-    public UIManager UI;
     public PlayerAction Action;
-    public Character Chara;
     public Transform[] Rooms = new Transform[7];
     public Transform Gimmic, GimmicItem;
 
@@ -37,22 +34,20 @@ public class Rig
         rig.Gimmic = Obj("Gimmic").transform;
         rig.GimmicItem = Obj("GimmicItem").transform;
 
-        var defence = Tk("DefenceCollider", "", null, 3.2f, 4.8f, -4).Tap3D(W, H).Alpha(0);
-        var wordsCollider = Obj("WordsCollider", null, 3.2f, 4.8f, -3.5f);
-        wordsCollider.Add<Collider>().size = new Vector2(6.4f, 9.6f);
+        var defence = Tk("DefenceCollider", "", null, 3.2f, 4.8f, -4).Tap3D(W, H).Faded();
+        var wordsCollider = Obj("WordsCollider", null, 3.2f, 4.8f, -3.5f).transform.Tap3D(W, H).gameObject;
         wordsCollider.collider.enabled = false;
-        var menuCollider = Obj("MenuCollider", null, 3.2f, 4.8f, -5);
-        menuCollider.Add<Collider>().size = new Vector2(6.4f, 9.6f);
+        var menuCollider = Obj("MenuCollider", null, 3.2f, 4.8f, -5).transform.Tap3D(W, H).gameObject;
         menuCollider.collider.enabled = false;
         var flashLight = Obj("FlashLight", null, 3.2f, 4.8f, -1).Add<Light>();
-        var tkFade = Tk("FadeAnime", "fade_black", null, 3.2f, 4.8f, -4.5f).Alpha(0);
+        var tkFade = Tk("FadeAnime", "fade_black", null, 3.2f, 4.8f, -4.5f).Faded();
 
         // 管理スクリプト
         var game = rig.Game = (GameManager)typeof(GameObject).GetMethod("AddComponent")
             .MakeGenericMethod(typeof(GameManager).Assembly.GetType("Stage" + stage)).Invoke(Obj("GameManager"), null);
-        var btn = rig.Btn = Obj("BtnManager").Add<BtnManager>();
-        var ui = rig.UI = Obj("UIManager").Add<UIManager>();
-        var chara = rig.Chara = Obj("Character").Add<Character>();
+        var btn = Obj("BtnManager").Add<BtnManager>();
+        var ui = Obj("UIManager").Add<UIManager>();
+        var chara = Obj("Character").Add<Character>();
         Obj("StageManager").Add<StageManager>();
         Obj("ItemManager").Add<ItemManager>();
         var action = rig.Action = Obj("PlayerAction").Add<PlayerAction>();
@@ -113,7 +108,7 @@ public class Rig
         btn.menu = menu.gameObject;
         btn.menuCollider = menuCollider;
         btn.defenceCollier = defence;
-        btn.uIDefenceCollider = UISprite("UIDefenceCollider", "", null, 3.2f, 4.8f, -8).Tap2D(W, H).Alpha(0);
+        btn.uIDefenceCollider = UISprite("UIDefenceCollider", "", null, 3.2f, 4.8f, -8).Tap2D(W, H).Faded();
         btn.Set("btnMenu", btnMenu);
 
         // ヒント・メモ・入力欄
@@ -121,7 +116,7 @@ public class Rig
         UISprite("HintBG", "ui_hint_bg", hint.transform);
         UISprite("BtnHintClose", "ui_close", hint.transform, 0, -3.8f, -0.1f).Tap2D();
         var hintView = Obj("HintWebView", hint.transform, 0, 0, -0.05f).Add<AdWebViewMenu>();
-        var memo = UISprite("Memo", "", null, 3.2f, 4.8f, -7.3f, false).Alpha(0);
+        var memo = UISprite("Memo", "", null, 3.2f, 4.8f, -7.3f, false).Faded();
         UI2D("BtnMemoClose", memo.transform, 0, -3.8f, -0.1f).Button(() => ui.OnHideMemo());
         var memoText = Label("MemoText", "", memo.transform, 0, 0, -0.05f);
         var uiInput = Obj("UIInput", null, 3.2f, 6.5f, -6.8f, false);
@@ -142,7 +137,7 @@ public class Rig
         var clearBtns = new UI2DSprite[2];
         for (int i = 0; i < 2; i++)
         {
-            clearBtns[i] = UI2D("ClearBtn" + i, null, 2.2f + i * 2, 3.2f, -9.5f).Button(() => ui.DisableClearBtn()).Alpha(0);
+            clearBtns[i] = UI2D("ClearBtn" + i, null, 2.2f + i * 2, 3.2f, -9.5f).Button(() => ui.DisableClearBtn()).Faded();
             clearBtns[i].collider2D.enabled = false;
         }
         ui.fadeAnime = fade;
@@ -179,12 +174,15 @@ public class Rig
         return up;
     }
 
-    /// <summary>An item close-up under GimmicItem, named "Item_" plus the item name.</summary>
-    public GameObject ItemUp(string item)
+    /// <summary>An item close-up under GimmicItem, named "Item_" plus the item name, holding the pick-up "Item" + number
+    /// that ItemManager.ItemGet finds (drawn as the item) and on it the tap area "Item" + item name.</summary>
+    public SpriteRenderer PickUp(string item, int no)
     {
         var up = Obj("Item_" + item, GimmicItem, -20, 4.8f, -2);
         Tk("ItemUpBack", item + "_up", up.transform, 0, 0, 0.5f).Tap3D(W, H);
-        return up;
+        var pick = Sr("Item" + no, item, up.transform, 0, 0, -0.1f);
+        Obj("Item" + item, pick.transform, 0, 0, -0.1f).transform.Tap3D(300, 300);
+        return pick;
     }
 
     /// <summary>The tenkey: per dial an up button, a down button and the number (which also counts up), an OK button and a lamp.</summary>
@@ -216,10 +214,10 @@ public class Rig
             return;
         }
         var book = Tk("Book", "bg_book_up1", parent, -10, -10, -0.1f);
-        Tk("BookLeftSide", "", book.transform, -1.6f, 0, -0.1f).Tap3D(320, 560).Alpha(0);
-        Tk("BookRightSide", "", book.transform, 1.6f, 0, -0.1f).Tap3D(320, 560).Alpha(0);
-        var pages = new[] { Tk("BookPage0", "bg_book_page0", book.transform, -1.6f, 0, -0.05f).Alpha(0),
-                            Tk("BookPage1", "bg_book_page1", book.transform, 1.6f, 0, -0.05f).Alpha(0) };
+        Tk("BookLeftSide", "", book.transform, -1.6f, 0, -0.1f).Tap3D(320, 560).Faded();
+        Tk("BookRightSide", "", book.transform, 1.6f, 0, -0.1f).Tap3D(320, 560).Faded();
+        var pages = new[] { Tk("BookPage0", "bg_book_page0", book.transform, -1.6f, 0, -0.05f).Faded(),
+                            Tk("BookPage1", "bg_book_page1", book.transform, 1.6f, 0, -0.05f).Faded() };
         Game.Set("book", book).Set("bookPage", pages);
     }
 
@@ -227,7 +225,7 @@ public class Rig
     public tk2dSprite Door(int room, float x, float y)
     {
         var door = Put(Tk("BgDoor", "bg_door_close", null, 0, 0, 3).Tap3D(200, 400), room, x, y);
-        var mark = Tk("GoToNextMark", "next_mark", door.transform, 0, 0, -0.5f).Tap3D(100, 100).Alpha(0);
+        var mark = Tk("GoToNextMark", "next_mark", door.transform, 0, 0, -0.5f).Tap3D(100, 100).Faded();
         mark.enabled = false;
         mark.collider.enabled = false;
         Game.Set("bgDoor", door).Set("gotoNextMark", mark);

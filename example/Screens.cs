@@ -17,7 +17,7 @@ public static partial class Scenes
 
     /// <summary>Sprites stacked at one point, the first shown and the rest clear.</summary>
     static UI2DSprite[] Stacked(string name, int n, float x, float y) =>
-        Enumerable.Range(0, n).Select(i => UI2D(name + i, null, x, y, -1).Alpha(i == 0 ? 1 : 0)).ToArray();
+        Enumerable.Range(0, n).Select(i => UI2D(name + i, null, x, y, -1)).Select((s, i) => i == 0 ? s : s.Faded()).ToArray();
 
     static partial void OP()
     {
@@ -27,7 +27,7 @@ public static partial class Scenes
             .Set("adbanceBtn", UI2D("BtnAdvance", null, 5.4f, 1).Button(() => op.AdbanceOpeningText()))
             .Set("fonts", Stacked("Text", 6, 3.2f, 2.5f))
             .Set("pictures", Stacked("Picture", 2, 3.2f, 6.5f))
-            .Set("effectSprite", UI2D("Effect", null, 3.2f, 6.5f, -2).Alpha(0))
+            .Set("effectSprite", UI2D("Effect", null, 3.2f, 6.5f, -2).Faded())
             .Set("skipBtn", UI2D("BtnSkip", null, 5.4f, 9, 0, false).Button(() => op.GoToTitle()));
     }
 
@@ -91,15 +91,15 @@ public static partial class Scenes
     {
         Cameras();
         var bad = Obj("BadEndManager").Add<BadEndManager>();
-        var home = UI2D("BtnHome", null, 3.2f, 2, -2).Alpha(0).Button(() => bad.OnPressBtnHome());
+        var home = UI2D("BtnHome", null, 3.2f, 2, -2).Faded().Button(() => bad.OnPressBtnHome());
         home.InVailCollider();
         bad.Set("fadeSprite", ScreenFade(false, Color.black))
-            .Set("btnFrame", UI2D("BtnFrame", null, 3.2f, 2, -1).Alpha(0))
+            .Set("btnFrame", UI2D("BtnFrame", null, 3.2f, 2, -1).Faded())
             .Set("btns", new[] { home })
             .Set("adbanceBtn", UI2D("BtnAdvance", null, 5.4f, 1, 0, false).Button(() => bad.AdbanceText()))
             .Set("fonts", Stacked("Text", 6, 3.2f, 2.5f))
-            .Set("badPicture", UI2D("BadPicture", null, 3.2f, 6.5f, -2).Alpha(0))
-            .Set("catEye", UI2D("CatEye", null, 3.2f, 6.5f, -1).Alpha(0));
+            .Set("badPicture", UI2D("BadPicture", null, 3.2f, 6.5f, -2).Faded())
+            .Set("catEye", UI2D("CatEye", null, 3.2f, 6.5f, -1).Faded());
     }
 
     static partial void TrueEnd()
@@ -135,10 +135,10 @@ public static partial class Scenes
         var textBase = Obj("TextBase", null, 3.2f, 2.4f, -2, false);
         var close = UI2D("BtnTextClose", textBase.transform, 2.6f, 0.6f, -2).Button(() => col.OnPressBtnClose());
         close.InVailCollider();
-        col.Set("fadesprite", ScreenFade(false, Color.black).Alpha(0).Hidden())
+        col.Set("fadesprite", ScreenFade(false, Color.black).Faded().Hidden())
             .Set("collection", items)
             .Set("textBase", textBase.Add<UIPanel>())
-            .Set("textArea", UISprite("TextArea", "text_area", textBase.transform, 0, 0, 0).Alpha(0))
+            .Set("textArea", UISprite("TextArea", "text_area", textBase.transform, 0, 0, 0).Faded())
             .Set("text", Label("Text", "", textBase.transform, 0, 0, -1))
             .Set("btnClose", close)
             .Set("serif", new[] { "古い絵ね。", "分厚い本ね。", "羽根のペンね。", "魔物の本ね。", "小さな鍵ね。" }.ToList());
@@ -151,13 +151,13 @@ public static partial class Scenes
         var end = Obj("Ending").Add<Ending>();
         var advance = UISprite("BtnAdvance", "advance", null, 5.4f, 1).Button(() => end.AdbanceText());
         advance.InVailCollider();
-        var home = UI2D("BtnHome", null, 3.2f, 2, -3).Alpha(0).Button(() => end.OnPressHomeBtn());
+        var home = UI2D("BtnHome", null, 3.2f, 2, -3).Faded().Button(() => end.OnPressHomeBtn());
         home.InVailCollider();
         end.Set("fadeSprite", ScreenFade(true, Color.white))
             .Set("resultBtns", new[] { home })
-            .Set("resultBg", UI2D("ResultBg", null, 3.2f, 4.8f, -2).Alpha(0))
+            .Set("resultBg", UI2D("ResultBg", null, 3.2f, 4.8f, -2).Faded())
             .Set("edText", UISprite("EdText", "ed_st_25_01", null, 3.2f, 2.5f, -1))
             .Set("adbanceBtn", advance)
-            .Set("bgCastleTown", Tk("CastleTown", "bg_castle_town", null, 3.2f, 4.8f, 1).Alpha(0));
+            .Set("bgCastleTown", Tk("CastleTown", "bg_castle_town", null, 3.2f, 4.8f, 1).Faded());
     }
 }

@@ -10,15 +10,6 @@ public static partial class Scenes
         var s = (Stage1)rig.Game;
         rig.Put(Tk("st1_memo_ssitem", "st1_memo", null, 0, 0, 2).Tap3D(), 4, 320, 300);
         s.Set("oneBox", rig.Put(Sr("OneBox", "st1_box", null, 0, 0, 1).Tap3D(200, 200), 4, 320, 300));
-        PickUpCloseUp(rig, "st1_memo_up", 0);
-    }
-
-    /// <summary>An item close-up holding the pick-up "Item" + number (drawn as the item) and its tap area "Item" + item name.</summary>
-    static GameObject PickUpCloseUp(Rig rig, string item, int no)
-    {
-        var up = rig.ItemUp(item);
-        var pick = Tk("Item" + no, item, up.transform, 0, 0, -0.1f);
-        Obj("Item" + item, pick.transform, 0, 0, -0.1f).transform.Tap3D(300, 300);
-        return up;
+        rig.PickUp("st1_memo_up", 0);
     }
 }

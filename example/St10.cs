@@ -24,15 +24,14 @@ public static partial class Scenes
         for (int i = 0; i < 2; i++)
         {
             direct[i] = Sr("DirectCharacter" + i, "st10_direct_" + i, book.transform, (i * 2 - 1) * 1.6f, 1.2f, -0.3f).Hidden();
-            page[i] = Sr("PageCharacter" + i, "st10_page_char_" + i, book.transform, (i * 2 - 1) * 1.6f, 0, -0.25f).Alpha(0);
+            page[i] = Sr("PageCharacter" + i, "st10_page_char_" + i, book.transform, (i * 2 - 1) * 1.6f, 0, -0.25f).Faded();
         }
-        var hint = Sr("HintPage", "st10_hint_page", book.transform, 0, 0, -0.3f).Alpha(0);
+        var hint = Sr("HintPage", "st10_hint_page", book.transform, 0, 0, -0.3f).Faded();
 
         // テンキーと木箱のアップ
         rig.Tenkey(rig.CloseUp("UpTenkey", "bg_st10_tenkey_up").transform, 1, 9, 2);
         Sr("st10_vase_ssitem", "st10_vase", rig.CloseUp("UpFloorBox", "bg_st10_floorbox_up").transform, 0, 0.5f, -0.2f).Tap3D(150, 250);
-        var vase = Tk("Item0", "st10_vase", rig.ItemUp("st10_vase").transform, 0, 0, -0.1f);
-        Obj("Itemst10_vase", vase.transform, 0, 0, -0.1f).transform.Tap3D(300, 300);
+        rig.PickUp("st10_vase", 0);
 
         s.Set("hitnPage", hint).Set("directCharacter", direct).Set("pageCharacter", page)
             .Set("bgTenkey", tenkeyLock).Set("bgFloorBox", floorBox).Set("answer", new[] { "Right", "Left", "Right" });

@@ -13,8 +13,8 @@ public static partial class Scenes
 
         // 部屋0: 餌皿と猫、猫が持ってくる包み
         rig.Put(Sr("st11_cat_dish", "st11_cat_dish", null, 0, 0, 2).Tap3D(200, 100), 0, 320, 250);
-        var dishFood = rig.Put(Sr("DishKarikari", "st11_dish_karikari", null, 0, 0, 1.9f).Alpha(0), 0, 320, 260);
-        var dishChikin = rig.Put(Sr("DishChikin", "st11_dish_chikin", null, 0, 0, 1.9f).Alpha(0), 0, 320, 260);
+        var dishFood = rig.Put(Sr("DishKarikari", "st11_dish_karikari", null, 0, 0, 1.9f).Faded(), 0, 320, 260);
+        var dishChikin = rig.Put(Sr("DishChikin", "st11_dish_chikin", null, 0, 0, 1.9f).Faded(), 0, 320, 260);
         var cat = rig.Put(Sr("Cat", "st11_cat", null, 0, 0, 3), 0, 500, 500);
         cat.gameObject.Add<Animation>();
         var carry = Sr("CatCarry", "st11_cat_carry", cat.transform, -0.6f, -0.4f, -0.1f);
@@ -51,10 +51,7 @@ public static partial class Scenes
         // アイテム: 番号は Stage11 の ItemGet の番号
         var items = new[] { "st11_karikari", "st11_film", "st6_ball_notCol", "st11_memo", "st6_ball", "st11_chikin" };
         for (int i = 0; i < items.Length; i++)
-        {
-            var item = Tk("Item" + i, items[i], rig.ItemUp(items[i]).transform, 0, 0.8f, -0.1f);
-            Tk("Item" + items[i], "", item.transform, 0, 0, -0.1f).Tap3D(200, 200).Alpha(0);
-        }
+            rig.PickUp(items[i], i);
 
         s.Set("catFoodPack", new[] { front, back }).Set("bgCatFood", dishFood).Set("bgCatFoodChikin", dishChikin)
             .Set("bgCat", cat).Set("bgCandy", carry).Set("bgChikin", chikin).Set("candy", candy).Set("protection", protection)

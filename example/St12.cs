@@ -45,8 +45,7 @@ public static partial class Scenes
         Sr("st12_tsubossitem", "st12_tsubo_ss", box.transform, 0, 0, -0.1f).Tap3D(150, 150);
 
         // 壷のアイテム
-        var vase = Tk("Item0", "st12_tsubo", rig.ItemUp("st12_tsubo").transform, 0, 0.8f, -0.1f);
-        Tk("Itemst12_tsubo", "", vase.transform, 0, 0, -0.1f).Tap3D(200, 200).Alpha(0);
+        rig.PickUp("st12_tsubo", 0);
 
         s.Set("soundVisileEffect", sound.Add<SoundVisileEffect>()).Set("phoneSoundEffect", ring)
             .Set("upPhone", new[] { phone, taken }).Set("typeBKey", black).Set("typeWKey", white).Set("pianoBox", box)

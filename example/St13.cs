@@ -42,7 +42,7 @@ public static partial class Scenes
 
         // 部屋3: 猫の皿、水の後に猫とアメの包み
         rig.Put(Tk("st11_cat_dish", "st11_cat_dish", null, 0, 0, 3).Tap3D(140, 60), 3, 200, 250);
-        var cat = rig.Put(Sr("Gimmic_UpCat", "st13_cat", null, 0, 0, 3.5f).Tap3D(200, 200).Alpha(0), 3, 420, 330);
+        var cat = rig.Put(Sr("Gimmic_UpCat", "st13_cat", null, 0, 0, 3.5f).Tap3D(200, 200).Faded(), 3, 420, 330);
         cat.collider.enabled = false;
         rig.CloseUp("UpCat", "st13_cat_up");
         var candy = rig.Put(Sr("st6_candyssitem", "st6_candy", null, 0, 0, 3).Tap3D(), 3, 420, 180);
@@ -53,16 +53,12 @@ public static partial class Scenes
         // 部屋4: 歌のメモ（炭でこすると数字が出る）
         rig.Put(Tk("Gimmic_UpNote", "st13_note", null, 0, 0, 4).Tap3D(160, 200), 4, 320, 500);
         var note = rig.CloseUp("UpNote", "st13_note_up");
-        Sr("WriteHint", "st13_hint_5820417", note.transform, 0, 0, 0).Tap3D(400, 300).Alpha(0);
+        Sr("WriteHint", "st13_hint_5820417", note.transform, 0, 0, 0).Tap3D(400, 300).Faded();
 
         // アイテムアップ（"Item" + StageManager.ThirteenStage の番号）
         string[] names = { "st13_glass", "st13_dial", "st13_sumi", "st13_memo", "st6_ball" };
         for (int i = 0; i < names.Length; i++)
-        {
-            var up = rig.ItemUp(names[i]);
-            var get = Obj("Item" + names[i], up.transform).transform.Tap3D(200, 200);
-            Tk("Item" + i, names[i], get, 0, 0, -0.05f);
-        }
+            rig.PickUp(names[i], i);
 
         s.Set("bgDial", bgDial).Set("bgShelfS", shelf).Set("shelfSLocker", locker).Set("pushSprite", push)
             .Set("fire", new[] { flame, fire }).Set("protection", protection).Set("bgCat", cat).Set("bgCandy", candy)

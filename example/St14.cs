@@ -57,10 +57,7 @@ public static partial class Scenes
         string[] names = { "st14_tile_4", "st14_tile_A", "st14_tile_B", "st14_bottol" };
         var items = new SpriteRenderer[names.Length];
         for (int i = 0; i < names.Length; i++)
-        {
-            var get = Obj("Item" + names[i], rig.ItemUp(names[i]).transform).transform.Tap3D(200, 200);
-            items[i] = Sr("Item" + i, names[i], get, 0, 0, -0.05f);
-        }
+            items[i] = rig.PickUp(names[i], i);
 
         s.Set("pushSwitch", switches).Set("bgTenkey", panel).Set("bgShelfS", shelf).Set("cushion", cushions)
             .Set("bgOnSofaTile", sofaTile).Set("panelBoard", new[] { board, frame }).Set("setTile", slots)

@@ -28,7 +28,7 @@ public static partial class Scenes
         // 壁のカバー・ボールの穴・引き出し
         for (int i = 0; i < 3; i++)
             rig.Put(Sr("st15_wall_Cover" + i, "st15_wall_cover", null, 0, 0, 2).Tap3D(140, 140), 1, 160 * (i + 1), 500);
-        var balls = rig.Put(Sr("Balls", "st15_balls", null, 0, 0, 3), 1, 480, 500).Alpha(0);
+        var balls = rig.Put(Sr("Balls", "st15_balls", null, 0, 0, 3), 1, 480, 500).Faded();
         var drawer = rig.Put(Sr("Drawer", "st15_drawer_open", null, 0, 0, 3).Hidden(), 1, 480, 300);
         Sr("st15_matatabi_ssitem", "st15_matatabi", drawer.transform, 0, 0, -0.5f).Tap3D();
 
@@ -38,10 +38,7 @@ public static partial class Scenes
         // アイテムアップ: "Item" + 番号が拾う絵、その上の "Item" + 名前 がタップ先
         string[] items = { "st15_handle", "st15_matatabi" };
         for (int i = 0; i < items.Length; i++)
-        {
-            var pick = Tk("Item" + i, items[i], rig.ItemUp(items[i]).transform, 0, 0, -0.1f);
-            Obj("Item" + items[i], pick.transform, 0, 0, -0.1f).transform.Tap3D(200, 200);
-        }
+            rig.PickUp(items[i], i);
 
 
         s.Set("bgTenkey", tenkey).Set("bgKeyHall", keyHall).Set("catEye", catEye).Set("balls", balls).Set("drawer", drawer)

@@ -11,16 +11,16 @@ public static partial class Scenes
         var s = (Stage3)rig.Game;
         rig.Action.Set("スワイプを使うか", PlayerAction.isUseSwipe.使用する);
         rig.Put(Tk("UpLightBallssitem", "st3_light", null, 0, 0, 2).Tap3D(), 0, 320, 300);
-        PickUpCloseUp(rig, "st3_light", 0);
+        rig.PickUp("st3_light", 0);
 
         var lamp = rig.Put(Sr("BgFloorLamp", "st3_floor_lamp", null, 0, 0, 2).Tap3D(150, 300), 1, 320, 400);
         var lights = new SpriteRenderer[4];
         for (int i = 0; i < 4; i++)
-            lights[i] = Sr("FloorLight" + i, "st3_floor_light_" + i, lamp.transform, -1.5f + i, 2.2f, -0.1f).Alpha(0);
+            lights[i] = Sr("FloorLight" + i, "st3_floor_light_" + i, lamp.transform, -1.5f + i, 2.2f, -0.1f).Faded();
         var light = Obj("RoomLight", rig.Rooms[1], 3.2f, 6, 1).Add<Light>();
         light.gameObject.SetActive(false);
         s.Set("bgLamp", lamp).Set("floorLight", lights).Set("roomLight", light)
-            .Set("floorLightBase", Sr("FloorLightBase", "st3_floor_light_base", lamp.transform, 0, 2.2f, -0.05f).Alpha(0));
+            .Set("floorLightBase", Sr("FloorLightBase", "st3_floor_light_base", lamp.transform, 0, 2.2f, -0.05f).Faded());
 
         rig.Put(Tk("Gimmic_UpPicture0", "st3_picture", null, 0, 0, 1).Tap3D(300, 300), 2, 320, 600);
         var memo = rig.Put(Sr("st3_memo_ssitem", "st3_memo", null, 0, 0, 2).Tap3D(), 2, 320, 600);
@@ -34,7 +34,7 @@ public static partial class Scenes
         for (int i = 0; i < 4; i++)
             points[i] = Tk("tapPoint" + i, "", picture, i % 2 == 0 ? -1.5f : 1.5f, i < 2 ? 1.5f : -1.5f, -0.1f).Tap3D(200, 200);
         s.Set("upPicture", frame).Set("tapPoint", points);
-        PickUpCloseUp(rig, "st3_memo", 1);
+        rig.PickUp("st3_memo", 1);
     }
 
     /// <summary>A memo's drop clip: once its animation has played, the memo lies where the clip ends.</summary>

@@ -21,6 +21,6 @@ public static partial class Scenes
         shelf.collider.enabled = false;
         s.Set("bgShelfS", shelf);
         Tk("st4_hanger_ssitem", "st4_hanger", rig.CloseUp("UpShelfS", "st4_shelf_up").transform, 0, 0, -0.1f).Tap3D(200, 200);
-        PickUpCloseUp(rig, "st4_hanger", 0);
+        rig.PickUp("st4_hanger", 0);
     }
 }

@@ -11,7 +11,7 @@ public static partial class Scenes
         var s = (Stage5)rig.Game;
         s.Set("hintPicture", rig.Put(Tk("HintPicture", "st5_picture", null, 0, 0, 2).Tap3D(200, 200), 0, 320, 650));
         rig.Put(Tk("st5_glass_ssitem", "st5_glass", null, 0, 0, 2).Tap3D(), 0, 320, 300);
-        PickUpCloseUp(rig, "st5_glass", 0);
+        rig.PickUp("st5_glass", 0);
 
         string[] strings = { "A", "L", "M", "P" };
         for (int i = 0; i < 4; i++)
@@ -28,6 +28,6 @@ public static partial class Scenes
         memo.gameObject.Add<Animation>();
         memo.gameObject.Add<MemoDrop>().end = new Vector3(3.2f, 1.8f, 2);
         s.Set("roomLamp", lamp).Set("bgMemo", memo);
-        PickUpCloseUp(rig, "st5_memo", 1);
+        rig.PickUp("st5_memo", 1);
     }
 }

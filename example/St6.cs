@@ -17,7 +17,7 @@ public static partial class Scenes
 
         // 部屋1: お菓子の包みと猫
         var candy = rig.Put(Sr("protectionssitem", "st6_candy", null, 0, 0, 1).Tap3D(150, 150), 1, 320, 450);
-        var cat = rig.Put(Sr("Gimmic_UpCat", "st6_cat", null, 0, 0, 1).Tap3D(200, 200).Alpha(0), 1, 470, 300);
+        var cat = rig.Put(Sr("Gimmic_UpCat", "st6_cat", null, 0, 0, 1).Tap3D(200, 200).Faded(), 1, 470, 300);
         cat.collider.enabled = false;
 
         // 文字入力の鍵: 入力欄はリグのもの、OKボタンとランプ
@@ -27,15 +27,14 @@ public static partial class Scenes
         // 包みのアップ、中のボール
         var pack = rig.CloseUp("UpProtectionPack", "st6_candy_up");
         Sr("Upcandy", "st6_candy_open", pack.transform, 0, 0.5f, -0.1f).Tap3D(300, 300);
-        var ball = Sr("Item0", "st6_ball", rig.ItemUp("st6_ball").transform, 0, 0.5f, -0.1f);
-        Obj("Itemst6_ball", ball.transform, 0, 0, -0.05f).transform.Tap3D(200, 200);
+        rig.PickUp("st6_ball", 0);
 
         rig.CloseUp("UpCat", "st6_cat_up");
 
         // 本: 閉じるボタンに掛からないよう少し上に、右ページにヒント
         var book = rig.CloseUp("UpBook", "st6_book_up").transform;
         rig.Book(book);
-        var hintPage = Sr("HintPage", "st6_book_hint", book, 1.6f, 0, -0.25f).Alpha(0);
+        var hintPage = Sr("HintPage", "st6_book_hint", book, 1.6f, 0, -0.25f).Faded();
 
         s.Set("hintPage", hintPage).Set("bgCat", cat).Set("bgCandy", candy)
             .Set("rockerDoor", new[] { rockerClose, rockerOpen })

@@ -27,10 +27,8 @@ public static partial class Scenes
             screws[i] = Sr("st7_screw_" + (i + 1), "st7_screw_" + colors[i], back.transform,
                 i % 2 == 0 ? -1.4f : 1.4f, i < 2 ? 1.4f : -1.4f, -0.2f).Tap3D();
 
-        var driver = Sr("Item0", "st7_driver", rig.ItemUp("st7_driver").transform, 0, 0.5f, -0.1f);
-        Obj("Itemst7_driver", driver.transform, 0, 0, -0.05f).transform.Tap3D(200, 200);
-        var memoUp = Sr("Item1", "st7_memo", rig.ItemUp("st7_memo").transform, 0, 0.5f, -0.1f);
-        Obj("Itemst7_memo", memoUp.transform, 0, 0, -0.05f).transform.Tap3D(200, 200);
+        rig.PickUp("st7_driver", 0);
+        rig.PickUp("st7_memo", 1);
 
         s.Set("frontPicture", front).Set("backPicture", back).Set("frameCover", new[] { cover, coverOpen })
             .Set("bgMemo", memo).Set("screw", screws).Set("answerColor", new[] { "3", "1", "4", "2" });

@@ -19,12 +19,12 @@ public static partial class Scenes
 
         // 金庫のアップ: 上にステーキの絵と数字（傾けると出る）とソースをかける所、下に扉と数字ボタン
         var safe = rig.CloseUp("UpSafe", "st8_safe_up").transform;
-        var steak = Sr("SteakPicture", "st8_steak", safe, 0, 2.6f, -0.1f).Alpha(0);
-        var source = Sr("SourcePicture", "st8_source", safe, 0, 2.6f, -0.12f).Alpha(0);
+        var steak = Sr("SteakPicture", "st8_steak", safe, 0, 2.6f, -0.1f).Faded();
+        var source = Sr("SourcePicture", "st8_source", safe, 0, 2.6f, -0.12f).Faded();
         int[] answer = { 5, 2, 9, 7 };
         var hintNo = new SpriteRenderer[4];
         for (int i = 0; i < 4; i++)
-            hintNo[i] = Sr("HintNo" + i, "st8_no_" + answer[i], safe, -0.9f + i * 0.6f, 2.6f, -0.15f).Alpha(0);
+            hintNo[i] = Sr("HintNo" + i, "st8_no_" + answer[i], safe, -0.9f + i * 0.6f, 2.6f, -0.15f).Faded();
         Obj("OnSource", safe, 0, 2.6f, -0.2f).transform.Tap3D(400, 150);
         var safeDoor = new[] { Sr("safe_close", "st8_safe_door_close", safe, 0, -0.3f, -0.1f).Tap3D(400, 400),
                                Sr("safe_open", "st8_safe_door_open", safe, 0, -0.3f, -0.1f, false).Tap3D(400, 400) };
@@ -41,10 +41,8 @@ public static partial class Scenes
 
         // 包みのアップ、中のボール、ソース
         Sr("Upcandy", "st6_candy_open", rig.CloseUp("UpProtectionPack", "st6_candy_up").transform, 0, 0.5f, -0.1f).Tap3D(300, 300);
-        var balls = Sr("Item2", "st6_ball", rig.ItemUp("st6_ball").transform, 0, 0.5f, -0.1f);
-        Obj("Itemst6_ball", balls.transform, 0, 0, -0.05f).transform.Tap3D(200, 200);
-        var sause = Sr("Item0", "st8_sause", rig.ItemUp("st8_sause").transform, 0, 0.5f, -0.1f);
-        Obj("Itemst8_sause", sause.transform, 0, 0, -0.05f).transform.Tap3D(200, 200);
+        rig.PickUp("st6_ball", 2);
+        rig.PickUp("st8_sause", 0);
 
         s.Set("tenkeyUpBtn", new tk2dSprite[0]).Set("tenkeyDownBtn", new tk2dSprite[0]).Set("tenkeyLamp", lamp)
             .Set("tenkeyAnswer", answer);

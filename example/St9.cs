@@ -22,7 +22,7 @@ public static partial class Scenes
         // 本のアップ: 3ページ目(ページ2)に紙切れ3
         var book = rig.CloseUp("UpBook", "bg_st9_book_up");
         rig.Book(book.transform);
-        papers[2] = Sr("st9_memo_3_ss1ssitem", "st9_memo_3_ss1", book.transform, 0, 2, -0.3f).Tap3D().Alpha(0).Hidden();
+        papers[2] = Sr("st9_memo_3_ss1ssitem", "st9_memo_3_ss1", book.transform, 0, 2, -0.3f).Tap3D().Faded().Hidden();
         papers[2].collider.enabled = false;
 
         // 部屋1: ロッカー(閉)、開いたロッカーと中の踏み台
@@ -54,16 +54,11 @@ public static partial class Scenes
         }
 
         // アイテムのアップと拾う所: 見た目は "Item"+番号(ItemGet が探す)、タップ先はその子 "Item"+アイテム名
-        void Pick(string item, int no)
-        {
-            var sprite = Tk("Item" + no, item, rig.ItemUp(item).transform, 0, 0, -0.1f);
-            Obj("Item" + item, sprite.transform, 0, 0, -0.1f).transform.Tap3D(300, 300);
-        }
-        Pick("st9_memo_1_ss2", 1);
-        Pick("st9_memo_2_ss2", 2);
-        Pick("st9_memo_3_ss2", 3);
-        Pick("st9_step", 4);
-        Pick("st9_memo", 0);
+        rig.PickUp("st9_memo_1_ss2", 1);
+        rig.PickUp("st9_memo_2_ss2", 2);
+        rig.PickUp("st9_memo_3_ss2", 3);
+        rig.PickUp("st9_step", 4);
+        rig.PickUp("st9_memo", 0);
 
         s.Set("bgPaper", papers).Set("setPaper", setPaper).Set("bgSetPaper", bgSetPaper)
             .Set("magnet", magnet).Set("bgMagnet", bgMagnet).Set("setMagnet", setMagnet).Set("bgSetMagnet", bgSetMagnet)

@@ -1,21 +1,14 @@
 // Stand-in for the ad SDK (AdManager, AdWebViewMenu, ActPackage): not the SDK. No ad is shown:
-// each call prints a line and the slots shown are kept.
-using System.Collections.Generic;
+// each call prints a line.
 using UnityEngine;
 
 public class AdManager : MonoBehaviour
 {
     public static bool IsAd = true;
     public static AdManager Instance => (AdManager)FindObjectOfType(typeof(AdManager));
-    public readonly HashSet<string> shown = new HashSet<string>();
 
-    void Change(string kind, bool show, params string[] slots)
-    {
-        if (slots.Length == 0) slots = new[] { "" };
-        foreach (var slot in slots)
-            if (show) shown.Add(kind + slot); else shown.Remove(kind + slot);
+    void Change(string kind, bool show, params string[] slots) =>
         Engine.Print("ad " + kind + (show ? " show " : " hide ") + string.Join(",", slots));
-    }
 
     public void BannerShow(string slot) => Change("banner", true, slot);
     public void BannerHide(params string[] slots) => Change("banner", false, slots);

@@ -106,7 +106,6 @@ namespace UnityEngine
         public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
         public Collider collider => GetComponent<Collider>();
         public Collider2D collider2D => GetComponent<Collider2D>();
-        public Renderer renderer => GetComponent<Renderer>();
         public Animation animation => GetComponent<Animation>();
         public Camera camera => GetComponent<Camera>();
     }

@@ -38,12 +38,10 @@ namespace UnityEngine
                 foreach (var line in File.ReadAllLines(file))
                 {
                     var p = line.Split(new[] { '\t' }, 3);
-                    values[p[1]] = p[0] == "i" ? int.Parse(p[2]) : p[0] == "f" ? float.Parse(p[2]) : (object)p[2];
+                    values[p[1]] = p[0] == "i" ? int.Parse(p[2]) : (object)p[2];
                 }
             }
         }
-
-        public static void DeleteAll() { values.Clear(); Save(); }
 
         static T Get<T>(string key, T defaultValue) => values.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
 
@@ -51,14 +49,8 @@ namespace UnityEngine
         {
             values[key] = value;
             Engine.Print("saved " + key + " = " + value);
-            Save();
-        }
-
-        static void Save()
-        {
-            if (file == null) return;
-            File.WriteAllLines(file, values.Select(kv =>
-                (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + kv.Key + "\t" + kv.Value));
+            if (file != null)
+                File.WriteAllLines(file, values.Select(kv => (kv.Value is int ? "i" : "s") + "\t" + kv.Key + "\t" + kv.Value));
         }
 
         public static string GetString(string key) => GetString(key, "");
@@ -67,7 +59,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
         public static void SetInt(string key, int value) => Set(key, value);
         public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
-        public static void SetFloat(string key, float value) => Set(key, value);
     }
 
     public static class Time
@@ -78,7 +69,6 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width => 640;
         public static int height => 960;
     }
 
