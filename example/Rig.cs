@@ -39,23 +39,23 @@ public class Rig
         wordsCollider.collider.enabled = false;
         var menuCollider = Obj("MenuCollider", null, 3.2f, 4.8f, -5).transform.Tap3D(W, H).gameObject;
         menuCollider.collider.enabled = false;
-        var flashLight = Obj("FlashLight", null, 3.2f, 4.8f, -1).Add<Light>();
+        var flashLight = Obj("FlashLight", null, 3.2f, 4.8f, -1).AddComponent<Light>();
         var tkFade = Tk("FadeAnime", "fade_black", null, 3.2f, 4.8f, -4.5f).Faded();
 
         // 管理スクリプト
         var game = rig.Game = (GameManager)typeof(GameObject).GetMethod("AddComponent")
             .MakeGenericMethod(typeof(GameManager).Assembly.GetType("Stage" + stage)).Invoke(Obj("GameManager"), null);
-        var btn = Obj("BtnManager").Add<BtnManager>();
-        var ui = Obj("UIManager").Add<UIManager>();
-        var chara = Obj("Character").Add<Character>();
-        Obj("StageManager").Add<StageManager>();
-        Obj("ItemManager").Add<ItemManager>();
-        var action = rig.Action = Obj("PlayerAction").Add<PlayerAction>();
-        Obj("SeceneChange").Add<SeceneChange>();
+        var btn = Obj("BtnManager").AddComponent<BtnManager>();
+        var ui = Obj("UIManager").AddComponent<UIManager>();
+        var chara = Obj("Character").AddComponent<Character>();
+        Obj("StageManager").AddComponent<StageManager>();
+        Obj("ItemManager").AddComponent<ItemManager>();
+        var action = rig.Action = Obj("PlayerAction").AddComponent<PlayerAction>();
+        Obj("SeceneChange").AddComponent<SeceneChange>();
 
         // 部屋移動・閉じるボタン
         var toolBar = Obj("ToolBar", null, 0, 0, -6); // ToolBarManager pins it to the top
-        toolBar.Add<ToolBarManager>();
+        toolBar.AddComponent<ToolBarManager>();
         btn.btn = new[]
         {
             UISprite("BtnLeft", "ui_arrow_l", null, 0.5f, 4.8f, -6).Tap2D(),
@@ -115,13 +115,13 @@ public class Rig
         var hint = Obj("Hint", null, 3.2f, 4.8f, -7.2f);
         UISprite("HintBG", "ui_hint_bg", hint.transform);
         UISprite("BtnHintClose", "ui_close", hint.transform, 0, -3.8f, -0.1f).Tap2D();
-        var hintView = Obj("HintWebView", hint.transform, 0, 0, -0.05f).Add<AdWebViewMenu>();
+        var hintView = Obj("HintWebView", hint.transform, 0, 0, -0.05f).AddComponent<AdWebViewMenu>();
         var memo = UISprite("Memo", "", null, 3.2f, 4.8f, -7.3f, false).Faded();
         UI2D("BtnMemoClose", memo.transform, 0, -3.8f, -0.1f).Button(() => ui.OnHideMemo());
         var memoText = Label("MemoText", "", memo.transform, 0, 0, -0.05f);
         var uiInput = Obj("UIInput", null, 3.2f, 6.5f, -6.8f, false);
-        var playerInput = uiInput.Add<UIInput>();
-        Obj("GetMemoChanger").Add<GetMemoChanger>().Set("getMemo", memo).Set("memoShowBtn", memoShowBtn);
+        var playerInput = uiInput.AddComponent<UIInput>();
+        Obj("GetMemoChanger").AddComponent<GetMemoChanger>().Set("getMemo", memo).Set("memoShowBtn", memoShowBtn);
 
         // フェード・ジョイント・クリアボタン
         var fade = UISprite("Fade", "ui_fade", null, 3.2f, 4.8f, -9).Tap2D(W, H);

@@ -22,7 +22,7 @@ public static partial class Scenes
     static partial void OP()
     {
         Cameras();
-        var op = Obj("Opening").Add<Opening>();
+        var op = Obj("Opening").AddComponent<Opening>();
         op.Set("fadeSprite", ScreenFade(true, Color.black))
             .Set("adbanceBtn", UI2D("BtnAdvance", null, 5.4f, 1).Button(() => op.AdbanceOpeningText()))
             .Set("fonts", Stacked("Text", 6, 3.2f, 2.5f))
@@ -34,16 +34,16 @@ public static partial class Scenes
     static partial void Title()
     {
         Cameras();
-        var title = Obj("TitleManager").Add<TitleManager>();
+        var title = Obj("TitleManager").AddComponent<TitleManager>();
         var package = Obj("ActPackage", null, 3.2f, 4.8f, -3, false);
-        package.Add<UISprite>().Tap2D(640, 960).spriteName = "package";
+        package.AddComponent<UISprite>().Tap2D(640, 960).spriteName = "package";
         UI2D("BtnPackageClose", package.transform, 2.6f, 4, -1).Button(() => title.OnActPackageClose());
         var character = UI2D("Character", null, 3.2f, 6);
-        character.gameObject.Add<Animation>();
+        character.gameObject.AddComponent<Animation>();
         var scene = Enum.Parse(typeof(TitleManager).GetNestedType("LoadSceneName", BindingFlags.NonPublic), "st1");
-        title.Set("actPackage", package.Add<ActPackage>())
+        title.Set("actPackage", package.AddComponent<ActPackage>())
             .Set("fadesprite", ScreenFade(true, Color.black))
-            .Set("roomLight", Obj("Light", null, 3.2f, 4.8f, -8).Add<Light>())
+            .Set("roomLight", Obj("Light", null, 3.2f, 4.8f, -8).AddComponent<Light>())
             .Set("btnEnding", UI2D("BtnEnding", null, 3.2f, 1.4f).Button(() => title.OnPressEndingBtn()))
             .Set("character", character)
             .Set("loadSceneName", scene);
@@ -54,12 +54,12 @@ public static partial class Scenes
     static partial void StageSelect()
     {
         Cameras();
-        Obj("UIManager").Add<UIManager>().Set("inActivs", new GameObject[0]).fadeAnime = ScreenFade(false, Color.black);
-        var select = Obj("SelectManager").Add<SelectManager>();
-        Obj("SoundManager").Add<SoundManager>()
+        Obj("UIManager").AddComponent<UIManager>().Set("inActivs", new GameObject[0]).fadeAnime = ScreenFade(false, Color.black);
+        var select = Obj("SelectManager").AddComponent<SelectManager>();
+        Obj("SoundManager").AddComponent<SoundManager>()
             .Set("bgm_list", new[] { new BGM { volume = 0.5f }.Set("clip", new AudioClip { name = "Select" }), new BGM().Set("clip", new AudioClip { name = "Stage" }) })
             .Set("se_list", "Btn Door Key Drawer Lock Clear".Split(' ').Select(n => new SE().Set("clip", new AudioClip { name = n })).ToArray());
-        Obj("SeceneChange").Add<SeceneChange>();
+        Obj("SeceneChange").AddComponent<SeceneChange>();
         for (int i = 0; i < 15; i++)
         {
             float x = 1.2f + 2 * (i % 3), y = 8.4f - 1.6f * (i / 3);
@@ -72,7 +72,7 @@ public static partial class Scenes
     static partial void EndingSelectScene()
     {
         Cameras();
-        var ending = Obj("EndingSelect").Add<EndingSelect>();
+        var ending = Obj("EndingSelect").AddComponent<EndingSelect>();
         var fonts = Stacked("Font", 2, 3.2f, 7.5f);
         fonts[0].Button(() => ending.OnPressFont(), 400, 100);
         var fade = UI2D("Fade", null, 3.2f, 4.8f, -5);
@@ -90,7 +90,7 @@ public static partial class Scenes
     static partial void BadEnd()
     {
         Cameras();
-        var bad = Obj("BadEndManager").Add<BadEndManager>();
+        var bad = Obj("BadEndManager").AddComponent<BadEndManager>();
         var home = UI2D("BtnHome", null, 3.2f, 2, -2).Faded().Button(() => bad.OnPressBtnHome());
         home.InVailCollider();
         bad.Set("fadeSprite", ScreenFade(false, Color.black))
@@ -105,7 +105,7 @@ public static partial class Scenes
     static partial void TrueEnd()
     {
         Cameras();
-        var end = Obj("TrueEndManager").Add<TrueEndManager>();
+        var end = Obj("TrueEndManager").AddComponent<TrueEndManager>();
         end.Set("fadeSprite", ScreenFade(false, Color.black))
             .Set("adbanceBtn", UI2D("BtnAdvance", null, 5.4f, 1, 0, false).Button(() => end.AdbanceText()))
             .Set("fonts", Stacked("Text", 5, 3.2f, 4.8f));
@@ -114,7 +114,7 @@ public static partial class Scenes
     static partial void Result()
     {
         Cameras();
-        var result = Obj("ResultManager").Add<ResultManager>();
+        var result = Obj("ResultManager").AddComponent<ResultManager>();
         result.Set("fadesprite", ScreenFade(false, Color.black));
         UI2D("BtnReview", null, 3.2f, 3.4f).Button(() => result.OnPressBtnReview());
         UI2D("BtnSelect", null, 3.2f, 2.2f).Button(() => result.OnpressSelectBtn());
@@ -123,7 +123,7 @@ public static partial class Scenes
     static partial void Collection()
     {
         Cameras();
-        var col = Obj("CollectionManager").Add<CollectionManager>();
+        var col = Obj("CollectionManager").AddComponent<CollectionManager>();
         var handlers = new Action[] { col.OnPressPicture, col.OnpressBook, col.OnpressPen, col.OnpressMonsterBook, col.OnpressKey };
         var items = new UI2DSprite[5];
         for (int i = 0; i < 5; i++)
@@ -137,7 +137,7 @@ public static partial class Scenes
         close.InVailCollider();
         col.Set("fadesprite", ScreenFade(false, Color.black).Faded().Hidden())
             .Set("collection", items)
-            .Set("textBase", textBase.Add<UIPanel>())
+            .Set("textBase", textBase.AddComponent<UIPanel>())
             .Set("textArea", UISprite("TextArea", "text_area", textBase.transform, 0, 0, 0).Faded())
             .Set("text", Label("Text", "", textBase.transform, 0, 0, -1))
             .Set("btnClose", close)
@@ -148,7 +148,7 @@ public static partial class Scenes
     static partial void AllClear()
     {
         Cameras();
-        var end = Obj("Ending").Add<Ending>();
+        var end = Obj("Ending").AddComponent<Ending>();
         var advance = UISprite("BtnAdvance", "advance", null, 5.4f, 1).Button(() => end.AdbanceText());
         advance.InVailCollider();
         var home = UI2D("BtnHome", null, 3.2f, 2, -3).Faded().Button(() => end.OnPressHomeBtn());

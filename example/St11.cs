@@ -16,7 +16,7 @@ public static partial class Scenes
         var dishFood = rig.Put(Sr("DishKarikari", "st11_dish_karikari", null, 0, 0, 1.9f).Faded(), 0, 320, 260);
         var dishChikin = rig.Put(Sr("DishChikin", "st11_dish_chikin", null, 0, 0, 1.9f).Faded(), 0, 320, 260);
         var cat = rig.Put(Sr("Cat", "st11_cat", null, 0, 0, 3), 0, 500, 500);
-        cat.gameObject.Add<Animation>();
+        cat.gameObject.AddComponent<Animation>();
         var carry = Sr("CatCarry", "st11_cat_carry", cat.transform, -0.6f, -0.4f, -0.1f);
         var candy = rig.Put(Sr("Candyssitem", "st6_candy2", null, 0, 0, 1.5f, false).Tap3D(), 0, 440, 420);
         var protection = rig.Put(Sr("st6_candyssitem", "st6_candy", null, 0, 0, 1.5f, false).Tap3D(), 0, 440, 420);

@@ -13,16 +13,16 @@ public static partial class Scenes
         // 部屋0: 電話と着信の演出、部屋1: ピアノ
         rig.Put(Sr("Gimmic_UpPhone", "st12_phone_ss", null, 0, 0, 2).Tap3D(200, 150), 0, 320, 400);
         var ring = rig.Put(Tk("PhoneSoundEffect", "st12_phone_sound", null, 0, 0, 1.9f), 0, 420, 500);
-        ring.gameObject.Add<Animation>().clip = "PhoneSoundEffect";
+        ring.gameObject.AddComponent<Animation>().clip = "PhoneSoundEffect";
         rig.Put(Sr("Gimmic_UpPiano", "st12_piano_ss", null, 0, 0, 2).Tap3D(300, 200), 1, 320, 400);
 
         // 電話のアップ: 鳴っている電話、受話器を取った電話と音の演出
         var phoneUp = rig.CloseUp("UpPhone", "st12_phone_up").transform;
         var phone = Sr("st12_phone0", "st12_phone0", phoneUp, 0, 0.5f, -0.1f).Tap3D(300, 200);
-        phone.gameObject.Add<Animation>().clip = "PhoneShake";
+        phone.gameObject.AddComponent<Animation>().clip = "PhoneShake";
         var taken = Sr("st12_phone1", "st12_phone1", phoneUp, 0, 0.5f, -0.1f, false);
         var sound = Sr("SoundVisile", "st12_sound_visile", taken.transform, 1.2f, 1, -0.1f).gameObject;
-        sound.Add<Animation>().clip = "st12phoneSoundEffect";
+        sound.AddComponent<Animation>().clip = "st12phoneSoundEffect";
 
         // ピアノのアップ: 白鍵 W0..W6（レ～ド）、黒鍵 B0..B5（ド#～ド#）、押すと光る面、正解で出る箱
         var pianoUp = rig.CloseUp("UpPiano", "st12_piano_up").transform;
@@ -47,7 +47,7 @@ public static partial class Scenes
         // 壷のアイテム
         rig.PickUp("st12_tsubo", 0);
 
-        s.Set("soundVisileEffect", sound.Add<SoundVisileEffect>()).Set("phoneSoundEffect", ring)
+        s.Set("soundVisileEffect", sound.AddComponent<SoundVisileEffect>()).Set("phoneSoundEffect", ring)
             .Set("upPhone", new[] { phone, taken }).Set("typeBKey", black).Set("typeWKey", white).Set("pianoBox", box)
             .Set("answer", new[] { "W4", "B2", "W2", "W0" });
     }

@@ -41,7 +41,7 @@ public static partial class Scenes
         var fire = rig.CloseUp("UpFirePlace", "st14_fireplace_up");
         var board = Sr("st14_board", "st14_board", fire.transform, 0, 0.8f, -0.1f).Tap3D(360, 200);
         var frame = Sr("BoardFrame", "st14_board_frame", fire.transform, 0, 0.8f, -0.05f);
-        frame.gameObject.Add<Animation>();
+        frame.gameObject.AddComponent<Animation>();
         var slots = new tk2dSprite[3];
         for (int i = 0; i < 3; i++)
         {

@@ -22,7 +22,7 @@ public static partial class Scenes
         for (int i = 0; i < 2; i++)
         {
             catEye[i] = Tk("CatEye" + i, "st15_cat_eye", keyHallUp.transform, -0.6f + i * 1.2f, 0, -0.1f).gameObject;
-            catEye[i].Add<Animation>();
+            catEye[i].AddComponent<Animation>();
         }
 
         // 壁のカバー・ボールの穴・引き出し

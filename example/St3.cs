@@ -17,19 +17,19 @@ public static partial class Scenes
         var lights = new SpriteRenderer[4];
         for (int i = 0; i < 4; i++)
             lights[i] = Sr("FloorLight" + i, "st3_floor_light_" + i, lamp.transform, -1.5f + i, 2.2f, -0.1f).Faded();
-        var light = Obj("RoomLight", rig.Rooms[1], 3.2f, 6, 1).Add<Light>();
+        var light = Obj("RoomLight", rig.Rooms[1], 3.2f, 6, 1).AddComponent<Light>();
         light.gameObject.SetActive(false);
         s.Set("bgLamp", lamp).Set("floorLight", lights).Set("roomLight", light)
             .Set("floorLightBase", Sr("FloorLightBase", "st3_floor_light_base", lamp.transform, 0, 2.2f, -0.05f).Faded());
 
         rig.Put(Tk("Gimmic_UpPicture0", "st3_picture", null, 0, 0, 1).Tap3D(300, 300), 2, 320, 600);
         var memo = rig.Put(Sr("st3_memo_ssitem", "st3_memo", null, 0, 0, 2).Tap3D(), 2, 320, 600);
-        memo.gameObject.Add<Animation>();
-        memo.gameObject.Add<MemoDrop>().end = new Vector3(3.2f, 1.8f, 2);
+        memo.gameObject.AddComponent<Animation>();
+        memo.gameObject.AddComponent<MemoDrop>().end = new Vector3(3.2f, 1.8f, 2);
         s.Set("bgMemo", memo);
         var picture = rig.CloseUp("UpPicture0", "st3_picture_up").transform;
         var frame = Sr("UpPictureFrame", "st3_picture_frame", picture, 0, 0, -0.05f);
-        frame.gameObject.Add<Animation>();
+        frame.gameObject.AddComponent<Animation>();
         var points = new tk2dSprite[4];
         for (int i = 0; i < 4; i++)
             points[i] = Tk("tapPoint" + i, "", picture, i % 2 == 0 ? -1.5f : 1.5f, i < 2 ? 1.5f : -1.5f, -0.1f).Tap3D(200, 200);

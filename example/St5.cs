@@ -23,10 +23,10 @@ public static partial class Scenes
         }
 
         var lamp = rig.Put(Sr("BgFloorLamp", "st5_lamp", null, 0, 0, 2).Tap3D(150, 300), 2, 320, 500);
-        lamp.gameObject.Add<Animation>();
+        lamp.gameObject.AddComponent<Animation>();
         var memo = rig.Put(Sr("st5_memo_ssitem", "st5_memo", null, 0, 0, 3).Tap3D(), 2, 320, 550);
-        memo.gameObject.Add<Animation>();
-        memo.gameObject.Add<MemoDrop>().end = new Vector3(3.2f, 1.8f, 2);
+        memo.gameObject.AddComponent<Animation>();
+        memo.gameObject.AddComponent<MemoDrop>().end = new Vector3(3.2f, 1.8f, 2);
         s.Set("roomLamp", lamp).Set("bgMemo", memo);
         rig.PickUp("st5_memo", 1);
     }
