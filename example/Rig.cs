@@ -51,7 +51,7 @@ public class Rig
         Obj("StageManager").AddComponent<StageManager>();
         Obj("ItemManager").AddComponent<ItemManager>();
         var action = rig.Action = Obj("PlayerAction").AddComponent<PlayerAction>();
-        Obj("SeceneChange").AddComponent<SeceneChange>();
+        SceneChanger();
 
         // 部屋移動・閉じるボタン
         var toolBar = Obj("ToolBar", null, 0, 0, -6); // ToolBarManager pins it to the top

@@ -56,10 +56,7 @@ public static partial class Scenes
         Cameras();
         Obj("UIManager").AddComponent<UIManager>().Set("inActivs", new GameObject[0]).fadeAnime = ScreenFade(false, Color.black);
         var select = Obj("SelectManager").AddComponent<SelectManager>();
-        Obj("SoundManager").AddComponent<SoundManager>()
-            .Set("bgm_list", new[] { new BGM { volume = 0.5f }.Set("clip", new AudioClip { name = "Select" }), new BGM().Set("clip", new AudioClip { name = "Stage" }) })
-            .Set("se_list", "Btn Door Key Drawer Lock Clear".Split(' ').Select(n => new SE().Set("clip", new AudioClip { name = n })).ToArray());
-        Obj("SeceneChange").AddComponent<SeceneChange>();
+        SceneChanger();
         for (int i = 0; i < 15; i++)
         {
             float x = 1.2f + 2 * (i % 3), y = 8.4f - 1.6f * (i / 3);

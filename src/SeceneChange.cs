@@ -61,7 +61,7 @@ public class SeceneChange : MonoBehaviour {
         Singleton<SoundManager>.Instance.PlaySE("Btn");
         Screenchenge = true;
         yield return new WaitForSeconds(0.3f);
-        Application.LoadLevel("stselect");
+        Application.LoadLevel("StageSelect");
     }
 
     IEnumerator Select_Secene(string stno)

@@ -3,6 +3,7 @@
 // Physics and Physics2D, a fixed-step clock, and lines printed for logs and URLs.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -38,7 +39,7 @@ namespace UnityEngine
                 foreach (var line in File.ReadAllLines(file))
                 {
                     var p = line.Split(new[] { '\t' }, 3);
-                    values[p[1]] = p[0] == "i" ? int.Parse(p[2]) : (object)p[2];
+                    values[p[1]] = p[0] == "i" ? int.Parse(p[2]) : p[0] == "f" ? float.Parse(p[2], CultureInfo.InvariantCulture) : (object)p[2];
                 }
             }
         }
@@ -50,7 +51,7 @@ namespace UnityEngine
             values[key] = value;
             Engine.Print("saved " + key + " = " + value);
             if (file != null)
-                File.WriteAllLines(file, values.Select(kv => (kv.Value is int ? "i" : "s") + "\t" + kv.Key + "\t" + kv.Value));
+                File.WriteAllLines(file, values.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + kv.Key + "\t" + Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
         }
 
         public static string GetString(string key) => GetString(key, "");

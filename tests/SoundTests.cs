@@ -13,10 +13,12 @@ public class SoundTests : Play
     [Fact]
     public void SoundManagerPlaysAndIsKeptAcrossScenes()
     {
-        Start("StageSelect");
+        Start("st1");
         Sound.PlayBGM("Select");
-        Do("send SoundManager PlaySE Btn", "send SeceneChange Title", "wait 2", "tap BtnPackageClose", "tap BtnSelect", "wait 1");
-        Assert.True(Printed("sound Select (loop)") && Printed("sound Btn") && Printed("scene StageSelect"));
+        Do("send SoundManager PlaySE Btn", "send SeceneChange Title", "wait 2", "tap BtnPackageClose", "tap BtnSelect", "wait 1",
+            "send SeceneChange Select", "wait 1");
+        Assert.True(Printed("sound Select (loop)") && Printed("sound Btn") && Printed("scene Title"));
+        Assert.Equal(2, Lines.Count(l => l == "scene StageSelect"));
         Assert.Single(Engine.Objects, g => g.name == "SoundManager");
         Lines.Clear();
         Sound.PlayBGM("Select");

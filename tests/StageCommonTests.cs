@@ -1,5 +1,6 @@
 // Jobs 4-7 on stages 1 and 2: playing a stage, the tenkey, menu/memo/hint/report/review/pause, stage
 // clear; then the rules they rest on.
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -117,6 +118,21 @@ public class StageCommonTests : Play
         Assert.True(Printed("saved ClearStage1 = Clear"));
         Assert.NotNull(Find("Joint"));
         Assert.Null(Find("ClearBtn0"));
+    }
+
+    [Fact]
+    public void SavedFadeTimesSlowTheClearButtons()
+    {
+        var file = Path.GetTempFileName();
+        File.WriteAllText(file, "f\tfadetime_clearbtn_min\t3\nf\tfadetime_clearbtn_max\t3\ns\tshow_joint_type\tfade");
+        Start("st1");
+        Player.Boot("st1", file);
+        Do(Stages1To5Tests.St1);
+        Do("wait 1", "tap ClearBtn1");
+        Assert.False(Printed("saved ClearStage1"));
+        Do("wait 1.5", "tap ClearBtn1");
+        Assert.True(Printed("saved ClearStage1 = Clear"));
+        File.Delete(file);
     }
 
     [Fact]
