@@ -51,7 +51,10 @@ public static partial class Scenes
         // アイテム: 番号は Stage11 の ItemGet の番号
         var items = new[] { "st11_karikari", "st11_film", "st6_ball_notCol", "st11_memo", "st6_ball", "st11_chikin" };
         for (int i = 0; i < items.Length; i++)
-            rig.PickUp(items[i], i);
+        {
+            var pick = rig.PickUp(items[i], i);
+            if (i == 2) pick.sprite = new Sprite { name = "st6_candy2" }; // 包みの中身: GetCandy がこの名前で使い終える
+        }
 
         s.Set("catFoodPack", new[] { front, back }).Set("bgCatFood", dishFood).Set("bgCatFoodChikin", dishChikin)
             .Set("bgCat", cat).Set("bgCandy", carry).Set("bgChikin", chikin).Set("candy", candy).Set("protection", protection)

@@ -1,6 +1,6 @@
 // Stage 14: the 35-switch panel (the calendar's marked days) opens the drawer; the cushions move
 // off a tile; the three tiles go on the fireplace board in the answer's order, then the board comes
-// off and the bottle below it ends the stage.
+// off and the bottle behind it ends the stage.
 using UnityEngine;
 using static Build;
 
@@ -35,20 +35,20 @@ public static partial class Scenes
         var drawer = rig.CloseUp("UpShelfS", "st14_shelf_up");
         Tk("st14_tile_B_ssitem", "st14_tile_B", drawer.transform, 0, 0, 0).Tap3D();
 
-        // 部屋3: 暖炉の板（タイル3枚）と瓶。板は枠のアニメーションで外れるが、代役はクリップを記録するだけなので
-        // 瓶は板の陰でなく下に置く
+        // 部屋3: 暖炉の板（タイル3枚）と板の陰の瓶。板は枠のアニメーションで枠ごと外れる
         rig.Put(Tk("Gimmic_UpFirePlace", "st14_fireplace", null, 0, 0, 4).Tap3D(300, 260), 3, 320, 400);
         var fire = rig.CloseUp("UpFirePlace", "st14_fireplace_up");
-        var board = Sr("st14_board", "st14_board", fire.transform, 0, 0.8f, -0.1f).Tap3D(360, 200);
         var frame = Sr("BoardFrame", "st14_board_frame", fire.transform, 0, 0.8f, -0.05f);
         frame.gameObject.AddComponent<Animation>();
+        frame.gameObject.AddComponent<DropClip>().end = new Vector3(0, -6, -0.05f);
+        var board = Sr("st14_board", "st14_board", frame.transform, 0, 0, -0.05f).Tap3D(360, 200);
         var slots = new tk2dSprite[3];
         for (int i = 0; i < 3; i++)
         {
             slots[i] = Tk("SetTile" + i, "", fire.transform, (i - 1) * 1.1f, 0.8f, -0.2f).Tap3D();
             slots[i].enabled = false;
         }
-        Tk("st14_bottol_ssitem", "st14_bottol", fire.transform, 0, -1.2f, 0).Tap3D(80, 120);
+        Tk("st14_bottol_ssitem", "st14_bottol", fire.transform, 0, 0.8f, 0).Tap3D(80, 120);
 
         // 部屋4: 観葉植物の陰にタイル
         rig.Put(Tk("st14_tile_A_ssitem", "st14_tile_A", null, 0, 0, 3).Tap3D(), 4, 480, 200);

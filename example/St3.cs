@@ -25,7 +25,7 @@ public static partial class Scenes
         rig.Put(Tk("Gimmic_UpPicture0", "st3_picture", null, 0, 0, 1).Tap3D(300, 300), 2, 320, 600);
         var memo = rig.Put(Sr("st3_memo_ssitem", "st3_memo", null, 0, 0, 2).Tap3D(), 2, 320, 600);
         memo.gameObject.AddComponent<Animation>();
-        memo.gameObject.AddComponent<MemoDrop>().end = new Vector3(3.2f, 1.8f, 2);
+        memo.gameObject.AddComponent<DropClip>().end = new Vector3(3.2f, 1.8f, 2);
         s.Set("bgMemo", memo);
         var picture = rig.CloseUp("UpPicture0", "st3_picture_up").transform;
         var frame = Sr("UpPictureFrame", "st3_picture_frame", picture, 0, 0, -0.05f);
@@ -37,8 +37,8 @@ public static partial class Scenes
         rig.PickUp("st3_memo", 1);
     }
 
-    /// <summary>A memo's drop clip: once its animation has played, the memo lies where the clip ends.</summary>
-    class MemoDrop : MonoBehaviour
+    /// <summary>A drop clip (a memo's, the fireplace board's frame): once its animation has played, the object lies where the clip ends.</summary>
+    class DropClip : MonoBehaviour
     {
         public Vector3 end;
 

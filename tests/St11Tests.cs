@@ -85,6 +85,7 @@ public class St11Tests : Play
         Pick("st6_candy2", "Itemst6_ball_notCol");
         Assert.True(Printed("anime Cat: st11CatAway"));
         Assert.Null(Find("Candyssitem"));
+        Assert.False(Get<UISprite>("OwnItem1").enabled);
         Assert.Equal("", PlayerPrefs.GetString("Collection3", ""));
     }
 

@@ -71,7 +71,8 @@ public class St14Tests : Play
         Do(Tiles);
         Do(Place(1, 2, 3));
         Assert.True(Shows("違うみたい…。"));
-        Do("wait 1", "tap st14_board", "wait 1");
+        Do("wait 1", "tap st14_board", "wait 1", "tap st14_bottol_ssitem", "wait 1");
+        Assert.Equal(-20f, Find("Item_st14_bottol").transform.position.x);
 
         Assert.Equal(new[] { "st14_tile_4", "st14_tile_A", "st14_tile_B" },
             new[] { 1, 2, 3 }.Select(i => Get<UISprite>("OwnItem" + i).spriteName));

@@ -142,11 +142,15 @@ public class Stages1To5Tests : Play
     public void Stage5NeedsTheGlassSelectedAndEveryStringBeforeTheLamp()
     {
         Start("st5");
-        Do("wait 2", "tap WordsAdbance", "wait 1", "tap WordsClose", "tap HintPicture");
+        Do("wait 2", "tap WordsAdbance", "wait 1", "tap WordsClose", "tap Gimmic_UpPicture0", "tap HintPicture", "wait 2");
         Assert.Equal("st5_picture_back", Get<tk2dSprite>("HintPicture").GetCurrentSpriteDef().name);
-        Do("tap HintPicture");
+        var back = Said;
+        Do("tap BtnClose", "tap Gimmic_UpPicture0", "wait 2");
+        Assert.Equal(back, Said);
+        Do("tap HintPicture", "wait 2");
         Assert.Equal("st5_picture", Get<tk2dSprite>("HintPicture").GetCurrentSpriteDef().name);
-        Do("tap st5_glass_ssitem", "tap Itemst5_glass", "tap BtnRight", "tap BgStringA");
+        Assert.NotEqual(back, Said);
+        Do("tap BtnClose", "tap st5_glass_ssitem", "tap Itemst5_glass", "tap BtnRight", "tap BgStringA");
         Assert.Equal(-10f, Find("UpStringA").transform.position.x);
         Do("tap OwnItemBox1", "tap BgStringA", "wait 1", "tap BtnClose", "tap BtnRight");
         Do(SixLampTaps);
