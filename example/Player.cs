@@ -36,7 +36,7 @@ public static class Player
         {
             case "tap": Touch(Point(w[1]), 0); break;
             case "tap2": Touch2(Point(w[1]), Point(w[2])); break;
-            case "hold": Touch(Point(w[1]), float.Parse(w[2], CultureInfo.InvariantCulture)); break;
+            case "hold": Touch(Point(w[1]), F(w[2])); break;
             case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); Engine.Frame(); break;
             case "type": Type(line.Trim().Substring(4).Trim()); break;
             case "wait": Engine.Run(F(w[1])); break;
