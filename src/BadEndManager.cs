@@ -81,6 +81,7 @@ public class BadEndManager : MonoBehaviour
 
     // 画像フェードイン
     IEnumerator FadePicture(){
+        adbanceBtn.Invaild();
         StartCoroutine(MyEffect.AlphaFade(fonts[count], 0.3f, 0.0f));
         yield return StartCoroutine(MyEffect.AlphaFade(badPicture, 0.8f, 255.0f));
 

@@ -485,8 +485,8 @@ public class BtnManager : Singleton<BtnManager>
     void RegisterGimmicUp(string _name)
     {
         // A stack of opened zoom names. Slot 0 is never written because the count is raised before
-        // storing, and calls beyond the third are counted but their names are not stored.
-        gimmicUpCount += 1;
+        // storing; the count stops at 4 and names beyond the third are not stored.
+        if (gimmicUpCount < 4) gimmicUpCount += 1;
         if (gimmicUpCount >= 4) return;
 
         registerGimmicUpName[gimmicUpCount] = _name;
@@ -760,7 +760,7 @@ public class BtnManager : Singleton<BtnManager>
             HideArrowBtns();
             if(gimmicUpFlg)
             {
-                gameManager.GimmicUpSerifs(registerGimmicUpName[gimmicUpCount]);
+                gameManager.GimmicUpSerifs(gimmicUpName);
 
             }
         }

@@ -102,8 +102,8 @@ public class Character : Singleton<Character>
        
         // The share of reveal time passed, from 0 to 1, scales the character count. For example,
         // 20 characters at 0.05 s each take 1 s, so after 0.5 s 10 characters show. A zero
-        // duration gives NaN, which casts to an undefined int.
-        nowDispCharNo =(int)(Mathf.Clamp01((Time.time - timeElapsed) / timeShowDisp) * charLength);
+        // duration shows every character.
+        nowDispCharNo =(int)((timeShowDisp > 0 ? Mathf.Clamp01((Time.time - timeElapsed) / timeShowDisp) : 1) * charLength);
         
         // The label is rewritten only when the visible count changes, not every frame.
         if (nowDispCharNo != lastUpdateCharaNo)
@@ -120,22 +120,21 @@ public class Character : Singleton<Character>
     
     public void SetText(string _text)
     {
-        charaSerif = _text;
-        
         if(isInterValMode)
         {
-            // In interval mode null or empty text keeps the previous timing and length.
+            // In interval mode null or empty text keeps the previous text, timing and length.
             bool IsEmpty = _text == null | _text == string.Empty;
 
             if (IsEmpty) return;
 
+            charaSerif = _text;
             charLength = charaSerif.Length;
 
             InitTextTimeAndCount();
         }
         else
         {
-            wordsText.text = charaSerif;
+            wordsText.text = _text;
         }
 
     }

@@ -200,8 +200,8 @@ public class GameManager : Singleton<GameManager>
 
         CommonSerif = GameData.SerifData.CommomSerif;
         // Stage numbers start at 1 but the list starts at 0, so stage 1 uses element 0 and stage 3
-        // uses element 2.
-        StageSerif = GameData.SerifData.StageSerif[NowStage - 1];
+        // uses element 2. Outside a numbered stage (NowStage 0) there is none.
+        if (NowStage > 0) StageSerif = GameData.SerifData.StageSerif[NowStage - 1];
 
         // Invoke finds the method by its name as a string, so renaming SetStartRoom stops this
         // call without any compile error. The room move runs 0.15 s after Start, not in the same

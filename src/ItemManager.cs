@@ -116,6 +116,7 @@ public class ItemManager : Singleton<ItemManager> {
         for (int i = 0; i < itemPush.Length; i++)
         {
             itemPush[i] = false;
+            itemUpPush[i] = false;
             ownItemBox[i].spriteName = "ui_itembox_off";
         }
     }
@@ -414,6 +415,13 @@ public class ItemManager : Singleton<ItemManager> {
             MyExtention.FitItemBox(ownItem[itemEmpty], 80);
 
             ownItemBox[itemEmpty].spriteName = "ui_itembox_off";
+
+            // 背景オブジェクト解除
+            DisableBgObject();
+            if (btnManager.gimmicItemUpFlg)
+            {
+                btnManager.GimmicItemClose(GameTextData.SoundSwitch.ON);
+            }
         }
 
         // 何番目のアイテム欄に空があるか探しておく

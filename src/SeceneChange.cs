@@ -16,8 +16,6 @@ public class SeceneChange : MonoBehaviour {
         ClearStage = PlayerPrefs.GetInt("ClearStage",0);
 
         Debug.Log("お前のクリアしたステージ数は" + ClearStage);
-        // Overrides the saved progress, so two stages always count as cleared.
-        ClearStage = 2;//debug強制クリアステージステージ解放数
         Debug.Log("お前のクリアしたステージ数は" + ClearStage);
 
         if (Application.loadedLevelName == "StageSelect")
@@ -114,6 +112,12 @@ public class SeceneChange : MonoBehaviour {
             if (ClearStage != 10)
             {
                 Application.LoadLevel(Application.loadedLevel + 1);
+            }
+            else
+            {
+                // 次がないので暗転を戻し、ほかのボタンを押せるようにする
+                FadeAnime.color = new Color(FadeAnime.color.r, FadeAnime.color.g, FadeAnime.color.b, 0);
+                Screenchenge = false;
             }
             }));
     }

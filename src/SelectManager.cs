@@ -124,15 +124,6 @@ public class SelectManager : Singleton<SelectManager> {
                 }
             }
         }
-
-        // debug用コード
-        for (int i = 0; i < stSprite.Length; i++)
-        {
-            if (i != 14)
-            {
-                MyExtention.Vaild(stSprite[i + 1]);
-            }
-        }
     }
 
 }

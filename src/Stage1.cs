@@ -81,9 +81,8 @@ public class Stage1 : GameManager {
             return;
         }
 
-        // Each frame adds one hundredth of the x tilt; the drawn position is limited to 1.2 to
-        // 5.2, but xPos itself is not.
-        xPos += _accel.x * 0.01f;
+        // Each frame adds one hundredth of the x tilt; the position is limited to 1.2 to 5.2.
+        xPos = Mathf.Clamp(xPos + _accel.x * 0.01f, 1.2f, 5.2f);
         oneBox.SetXPos(Mathf.Clamp(xPos, 1.2f, 5.2f));
     }
 

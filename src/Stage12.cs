@@ -110,8 +110,9 @@ public class Stage12 : GameManager
     /// </summary>
     private void TakePhone()
     {
-        // Taking the phone stops the ring loop and starts the call-sound loop, which then runs for
-        // the rest of the stage.
+        // Taking the phone stops the ring loop and the ring playing now, and starts the call-sound
+        // loop, which then runs for the rest of the stage.
+        AudioController.Stop("st12_電話鳴る");
         AudioController.Play("st12_電話の受話器取る");
         MyExtention.SetActive(this.upPhone[0], false);
         MyExtention.SetActive(this.upPhone[1], true);

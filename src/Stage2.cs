@@ -14,6 +14,7 @@ public class Stage2 : GameManager
     private SpriteRenderer protection;
     protected bool isGetBalls;
     private bool isGetDeckBrush;
+    private bool isGetHandBrush;
     #endregion
 
     #region 行動
@@ -156,6 +157,11 @@ public class Stage2 : GameManager
     //__Brush2 Chain
     void GetHandBrush(Transform _hit)
     {
+        if (isGetHandBrush)
+        {
+            return;
+        }
+        isGetHandBrush = true;
         itemManager.ItemGet(0, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
         // Taking the hand brush is what clears this stage.
         StageClear();

@@ -291,11 +291,9 @@ public class UIManager : Singleton<UIManager> {
          BtnManager.DisableDefece();
          for(int i = 0; i < announsUI.Length; i++)
          {
-             // Each element's fade calls back to deactivate the panel and show the icon ad, so
-             // both run once per element.
+             // Each element's fade calls back to show the icon ad, so it runs once per element.
              StartCoroutine(MyEffect.AlphaFade(announsUI[i], 0.3f, 0,
               () => {
-                  announs.SetActive(false);
                   AdManager.Instance.IconShow();
               }
              ));
@@ -363,9 +361,10 @@ public class UIManager : Singleton<UIManager> {
         if(Singleton<AdManager>.Instance != null){
             AdManager.Instance.IconShow();
         }
-        StartCoroutine(MyEffect.AlphaFade(memo, 0.3f, 0));
-        if(memo.ActiveSelf())
-            memo.SetActive(false);
+        StartCoroutine(MyEffect.AlphaFade(memo, 0.3f, 0, () => {
+            if(memo.ActiveSelf())
+                memo.SetActive(false);
+        }));
         BtnManager.defenceCollier.InVailCollider();
     }
 
@@ -396,6 +395,10 @@ public class UIManager : Singleton<UIManager> {
 
     public void Next_Secene() {
         GameObject Joint = inActivs[1];
+        // 次のステージへはジョイント表示中のみ
+        if (!Joint.activeSelf) {
+            return;
+        }
 
         // The black cover is shown even when a change is already underway.
         fadeAnime.SetActive(true);
@@ -409,7 +412,7 @@ public class UIManager : Singleton<UIManager> {
         AudioController.Play("UIボタン系");
 
         Screenchenge = true;
-        // The next level (build index + 1) loads only while the joint panel is open.
+        // The next level is the build index + 1.
         if (Joint.activeSelf) {
             Joint.SetActive(false);
             Application.LoadLevel(Application.loadedLevel + 1);

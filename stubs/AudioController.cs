@@ -15,6 +15,12 @@ public static class AudioController
         Engine.Print("SE " + audioID);
     }
 
+    public static void Stop(string audioID)
+    {
+        playedAt.Remove(audioID);
+        Engine.Print("SE stopped " + audioID);
+    }
+
     public static void PlayMusic(string audioID)
     {
         music = audioID;

@@ -10,12 +10,14 @@ public abstract class Play
 {
     protected readonly List<string> Lines = new List<string>();
 
-    /// <summary>Boots into a scene with a fresh store holding the given saved strings.</summary>
-    protected void Start(string scene, params string[] saved)
+    /// <summary>Boots into a scene with a fresh store holding the given saved strings and ints.</summary>
+    protected void Start(string scene, params object[] saved)
     {
         Engine.Output = Lines.Add;
         PlayerPrefs.FilePath = null;
-        for (int i = 0; i + 1 < saved.Length; i += 2) PlayerPrefs.SetString(saved[i], saved[i + 1]);
+        for (int i = 0; i + 1 < saved.Length; i += 2)
+            if (saved[i + 1] is int n) PlayerPrefs.SetInt((string)saved[i], n);
+            else PlayerPrefs.SetString((string)saved[i], (string)saved[i + 1]);
         Player.Boot(scene, null);
     }
 

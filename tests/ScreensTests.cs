@@ -43,8 +43,8 @@ public class ScreensTests : Play
         Start("StageSelect", "ClearStage2", "Clear");
         Do("wait 1");
         Assert.True(Find("ClearMark2") != null && Find("ClearMark1") == null);
-        Do("tap st2", "wait 1");
-        Assert.True(Printed("scene st2"));
+        Do("tap st4", "wait 1", "tap st3", "wait 1");
+        Assert.True(!Printed("scene st4") && Printed("scene st3"));
     }
 
     [Fact]

@@ -62,7 +62,7 @@ public class SoundTests : Play
     [Fact]
     public void SeceneChangeMarksProgressSelectsRetriesAndAdvances()
     {
-        Start("StageSelect");
+        Start("StageSelect", "ClearStage", 2);
         Assert.True(Get<SpriteRenderer>("Clear2").enabled && !Get<SpriteRenderer>("Clear3").enabled);
         Do("send SeceneChange Select_Secene st3", "wait 1", "send SeceneChange Retry_Secene", "wait 1.5");
         Assert.True(Printed("sound Btn") && Get<tk2dSprite>("FadeAnime").color.a > 0.4f);
@@ -74,14 +74,17 @@ public class SoundTests : Play
     [Fact]
     public void ProgressGatesSelectAndNext()
     {
-        Start("StageSelect");
-        Do("send SeceneChange Select_Secene st4", "wait 1", "send SeceneChange Select_Secene st3", "wait 1");
-        Assert.True(!Printed("scene st4") && Printed("scene st3"));
-        Start("StageSelect");
+        Start("st1");
+        Do("send SeceneChange Save", "send SeceneChange Select", "wait 1");
+        Assert.True(Get<SpriteRenderer>("Clear1").enabled && !Get<SpriteRenderer>("Clear2").enabled);
+        Do("send SeceneChange Select_Secene st3", "wait 1", "send SeceneChange Select_Secene st2", "wait 1");
+        Assert.True(!Printed("scene st3") && Printed("scene st2"));
+        Start("StageSelect", "ClearStage8", "Clear");
         Do("tap st9", "wait 1", "send SeceneChange Select_Secene st15", "wait 1");
         Assert.True(Printed("scene st10"));
         PlayerPrefs.SetInt("ClearStage", 10);
-        Do("send SeceneChange Next_Secene", "wait 3.5");
+        Do("send SeceneChange Next_Secene", "wait 3.5", "send SeceneChange Retry_Secene", "wait 3.5");
         Assert.False(Printed("scene st11"));
+        Assert.Equal(2, Lines.Count(l => l == "scene st10"));
     }
 }

@@ -97,6 +97,7 @@ public class StageCommonTests : Play
         foreach (var (button, scene) in new[] { ("BtnNext", "st2"), ("BtnRetry", "st1"), ("JointHome", "Title"), ("JointSelect", "StageSelect") })
         {
             Start("st1");
+            Do("send UIManager Next_Secene");
             Do(Stages1To5Tests.St1);
             Cleared(1);
             Lines.Clear();
@@ -149,6 +150,16 @@ public class StageCommonTests : Play
         Do("wait 1", "tap BtnClose");
         Assert.Equal(-10f, X("UpItemBox"));
         Assert.NotNull(Find("BtnLeft"));
+        Do("tap Gimmic_UpItemBox");
+        Get<Character>("Character").SetText("");
+        Do("wait 1");
+        Assert.Equal("箱があるわ。", Said);
+        Do("send BtnManager GimmicAction UpTenkey", "send BtnManager GimmicAction UpItemBox", "send BtnManager GimmicAction UpTenkey",
+            "wait 1", "send BtnManager GimmicItemAction st2_brush_1", "wait 1", "tap BtnClose2", "wait 1");
+        Assert.Equal("答えを入力するみたいね。", Said);
+        Do("send BtnManager GimmicAction UpItemBox", "wait 1", "tap BtnClose");
+        Assert.Equal(3.2f, X("UpItemBox"));
+        Assert.False(Printed("error"));
     }
 
     [Fact]
