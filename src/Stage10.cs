@@ -34,16 +34,16 @@ public class Stage10 : GameManager
     /// </summary>
     protected override void StagePerStart()
     {
-        this.converSation = this.SetStartSerif;
-        this.StartCoroutine("LateSetSerif");
+        converSation = SetStartSerif;
+        StartCoroutine("LateSetSerif");
     }
 
     private IEnumerator LateSetSerif()
     {
         yield return new WaitForSeconds(0.2f);
-        if (this.converSation != null)
+        if (converSation != null)
         {
-            this.converSation();
+            converSation();
         }
     }
 
@@ -55,11 +55,11 @@ public class Stage10 : GameManager
     {
         if (_hit.name == "st10_vase_ssitem")
         {
-            this.UpVase();
+            UpVase();
         }
         else if (_hit.name == "Itemst10_vase")
         {
-            this.GetVase();
+            GetVase();
         }
     }
 
@@ -69,7 +69,7 @@ public class Stage10 : GameManager
 
     private void UpVase()
     {
-        this.btnManager.GimmicItemAction("st10_vase", GameTextData.SoundSwitch.ON);
+        btnManager.GimmicItemAction("st10_vase", GameTextData.SoundSwitch.ON);
     }
 
     /// <summary>
@@ -77,8 +77,8 @@ public class Stage10 : GameManager
     /// </summary>
     private void GetVase()
     {
-        this.itemManager.ItemGet(0, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
-        this.StageClear();
+        itemManager.ItemGet(0, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
+        StageClear();
     }
 
     /// <summary>
@@ -89,7 +89,7 @@ public class Stage10 : GameManager
     {
         base.UpTenkeyNumber(_no);
 
-        this.StartCoroutine(MyEffect.PushEffect(this.tenkeyUpBtn[_no], 0.1f));
+        StartCoroutine(MyEffect.PushEffect(tenkeyUpBtn[_no], 0.1f));
     }
 
     /// <summary>
@@ -101,11 +101,11 @@ public class Stage10 : GameManager
         // one, so the box is only reachable after the code is solved.
         base.MatchTenkey();
 
-        MyExtention.InVailCollider(this.bgTenkey);
-        MyExtention.VailCollider(this.bgFloorBox);
-        this.character.SetText(this.LoadCommomSerif(1));
+        MyExtention.InVailCollider(bgTenkey);
+        MyExtention.VailCollider(bgFloorBox);
+        character.SetText(LoadCommomSerif(1));
         // TenkeyInVail runs 0.2 seconds later rather than at once.
-        this.Invoke("TenkeyInvail", 0.2f);
+        Invoke("TenkeyInvail", 0.2f);
     }
 
     private void TenkeyInvail()
@@ -123,17 +123,17 @@ public class Stage10 : GameManager
         // characters.
         base.OpenBook(_hit);
 
-        if (this.isShowHint)
+        if (isShowHint)
         {
-            this.character.SetText(this.LoadStageSerif(2));
-            MyExtention.SetActive(this.hitnPage, true);
+            character.SetText(LoadStageSerif(2));
+            MyExtention.SetActive(hitnPage, true);
         }
         else
         {
-            this.character.SetText(this.LoadStageSerif(0));
-            for (int i = 0; i < this.directCharacter.Length; i++)
+            character.SetText(LoadStageSerif(0));
+            for (int i = 0; i < directCharacter.Length; i++)
             {
-                MyExtention.SetActive(this.directCharacter[i], true);
+                MyExtention.SetActive(directCharacter[i], true);
             }
         }
     }
@@ -147,18 +147,18 @@ public class Stage10 : GameManager
         // be made in one opening.
         base.CloseBook();
 
-        for (int i = 0; i < this.directCharacter.Length; i++)
+        for (int i = 0; i < directCharacter.Length; i++)
         {
-            MyExtention.SetActive(this.directCharacter[i], false);
+            MyExtention.SetActive(directCharacter[i], false);
         }
 
-        if (this.isShowHint)
+        if (isShowHint)
         {
-            MyExtention.SetActive(this.hitnPage, false);
+            MyExtention.SetActive(hitnPage, false);
         }
         else
         {
-            this.ResetAnswer();
+            ResetAnswer();
         }
     }
 
@@ -171,7 +171,7 @@ public class Stage10 : GameManager
     {
         // After the correct sequence further page turns do nothing, which keeps pageCount and
         // playerAnswer frozen.
-        if (this.isShowHint)
+        if (isShowHint)
         {
             yield break;
         }
@@ -182,20 +182,20 @@ public class Stage10 : GameManager
         Debug.Log("direction is ======= " + direction);
 
         // The answer is recorded only after the page animation finishes.
-        yield return this.StartCoroutine(this.PageEffect(_hit));
+        yield return StartCoroutine(PageEffect(_hit));
 
         // pageCount stays in 0..2 here: it stops growing at 2 and the checker path resets it to 0
         // on a wrong answer, so playerAnswer (length 3) is never overrun.
-        this.playerAnswer[this.pageCount] = direction;
+        playerAnswer[pageCount] = direction;
 
         // The third turn (index 2) triggers the check instead of advancing the count.
-        if (this.pageCount == 2)
+        if (pageCount == 2)
         {
-            this.AnswerChecker();
+            AnswerChecker();
         }
         else
         {
-            this.pageCount++;
+            pageCount++;
         }
     }
 
@@ -206,30 +206,30 @@ public class Stage10 : GameManager
     {
         // SequenceEqual compares order and length, so answer must hold exactly three direction
         // strings in the order they are to be turned.
-        if (Enumerable.SequenceEqual(this.answer, this.playerAnswer))
+        if (Enumerable.SequenceEqual(answer, playerAnswer))
         {
-            this.FadeInHint();
+            FadeInHint();
         }
         else
         {
-            this.StartCoroutine(this.UnMatcPattern());
+            StartCoroutine(UnMatcPattern());
         }
     }
 
     private void FadeInHint()
     {
-        this.character.SetText(this.LoadStageSerif(2));
-        this.StartCoroutine(MyEffect.AlphaFade(this.hitnPage, 0.3f));
+        character.SetText(LoadStageSerif(2));
+        StartCoroutine(MyEffect.AlphaFade(hitnPage, 0.3f));
 
         // The loop bound is pageCharacter.Length while the index goes into directCharacter, so
         // both arrays need at least that many entries.
-        for (int i = 0; i < this.pageCharacter.Length; i++)
+        for (int i = 0; i < pageCharacter.Length; i++)
         {
-            this.StartCoroutine(MyEffect.AlphaFade(this.directCharacter[i], 0.5f, 0));
+            StartCoroutine(MyEffect.AlphaFade(directCharacter[i], 0.5f, 0));
         }
 
         // This flag switches OpenBook, CloseBook and TurnPage over to hint mode.
-        this.isShowHint = true;
+        isShowHint = true;
     }
 
     /// <summary>
@@ -241,25 +241,25 @@ public class Stage10 : GameManager
         // The current line is saved so it can be put back after the 0.8 second wrong-answer
         // message.
         string pretext;
-        pretext = this.character.WordsText.text;
-        this.character.SetText(this.LoadStageSerif(1));
+        pretext = character.WordsText.text;
+        character.SetText(LoadStageSerif(1));
 
         // Input is blocked during the message so no page turn can be recorded before the reset.
-        this.btnManager.EnableDefence();
+        btnManager.EnableDefence();
         yield return new WaitForSeconds(0.8f);
-        this.btnManager.DisableDefece();
+        btnManager.DisableDefece();
 
-        this.character.SetText(pretext);
-        this.ResetAnswer();
+        character.SetText(pretext);
+        ResetAnswer();
     }
 
     private void ResetAnswer()
     {
-        this.pageCount = 0;
+        pageCount = 0;
 
-        for (int i = 0; i < this.playerAnswer.Length; i++)
+        for (int i = 0; i < playerAnswer.Length; i++)
         {
-            this.playerAnswer[i] = string.Empty;
+            playerAnswer[i] = string.Empty;
         }
     }
 
@@ -273,25 +273,25 @@ public class Stage10 : GameManager
         // order. A name containing neither only toggles the collider.
         if (_hit.name.Contains("Left"))
         {
-            this.StartCoroutine(MyEffect.AlphaFade(this.pageCharacter[0], 0.1f));
-            yield return this.StartCoroutine(MyEffect.AlphaFade(this.bookPage[0], 0.1f));
-            this.StartCoroutine(MyEffect.AlphaFade(this.pageCharacter[1], 0.1f));
-            yield return this.StartCoroutine(MyEffect.AlphaFade(this.bookPage[1], 0.1f));
-            this.StartCoroutine(MyEffect.AlphaFade(this.pageCharacter[0], 0.2f, 0));
-            yield return this.StartCoroutine(MyEffect.AlphaFade(this.bookPage[0], 0.2f, 0));
-            this.StartCoroutine(MyEffect.AlphaFade(this.pageCharacter[1], 0.2f, 0));
-            yield return this.StartCoroutine(MyEffect.AlphaFade(this.bookPage[1], 0.2f, 0));
+            StartCoroutine(MyEffect.AlphaFade(pageCharacter[0], 0.1f));
+            yield return StartCoroutine(MyEffect.AlphaFade(bookPage[0], 0.1f));
+            StartCoroutine(MyEffect.AlphaFade(pageCharacter[1], 0.1f));
+            yield return StartCoroutine(MyEffect.AlphaFade(bookPage[1], 0.1f));
+            StartCoroutine(MyEffect.AlphaFade(pageCharacter[0], 0.2f, 0));
+            yield return StartCoroutine(MyEffect.AlphaFade(bookPage[0], 0.2f, 0));
+            StartCoroutine(MyEffect.AlphaFade(pageCharacter[1], 0.2f, 0));
+            yield return StartCoroutine(MyEffect.AlphaFade(bookPage[1], 0.2f, 0));
         }
         else if (_hit.name.Contains("Right"))
         {
-            this.StartCoroutine(MyEffect.AlphaFade(this.pageCharacter[1], 0.1f));
-            yield return this.StartCoroutine(MyEffect.AlphaFade(this.bookPage[1], 0.1f));
-            this.StartCoroutine(MyEffect.AlphaFade(this.pageCharacter[0], 0.1f));
-            yield return this.StartCoroutine(MyEffect.AlphaFade(this.bookPage[0], 0.1f));
-            this.StartCoroutine(MyEffect.AlphaFade(this.pageCharacter[1], 0.2f, 0));
-            yield return this.StartCoroutine(MyEffect.AlphaFade(this.bookPage[1], 0.2f, 0));
-            this.StartCoroutine(MyEffect.AlphaFade(this.pageCharacter[0], 0.2f, 0));
-            yield return this.StartCoroutine(MyEffect.AlphaFade(this.bookPage[0], 0.2f, 0));
+            StartCoroutine(MyEffect.AlphaFade(pageCharacter[1], 0.1f));
+            yield return StartCoroutine(MyEffect.AlphaFade(bookPage[1], 0.1f));
+            StartCoroutine(MyEffect.AlphaFade(pageCharacter[0], 0.1f));
+            yield return StartCoroutine(MyEffect.AlphaFade(bookPage[0], 0.1f));
+            StartCoroutine(MyEffect.AlphaFade(pageCharacter[1], 0.2f, 0));
+            yield return StartCoroutine(MyEffect.AlphaFade(bookPage[1], 0.2f, 0));
+            StartCoroutine(MyEffect.AlphaFade(pageCharacter[0], 0.2f, 0));
+            yield return StartCoroutine(MyEffect.AlphaFade(bookPage[0], 0.2f, 0));
         }
 
         MyExtention.VailCollider(_hit);
@@ -302,10 +302,10 @@ public class Stage10 : GameManager
     /// </summary>
     private void MinusPageCount()
     {
-        this.pageCount--;
-        if (this.pageCount == -1)
+        pageCount--;
+        if (pageCount == -1)
         {
-            this.pageCount = 3;
+            pageCount = 3;
         }
     }
 
@@ -314,28 +314,28 @@ public class Stage10 : GameManager
     /// </summary>
     private void PlusPageCount()
     {
-        this.pageCount++;
+        pageCount++;
 
-        if (this.pageCount == 4)
+        if (pageCount == 4)
         {
-            this.pageCount = 0;
+            pageCount = 0;
         }
     }
 
     private void ShowHintPage()
     {
         // Fades in only from fully transparent, so repeated calls do not restart the fade.
-        if (this.hitnPage.color.a == 0)
+        if (hitnPage.color.a == 0)
         {
-            this.StartCoroutine(MyEffect.AlphaFade(this.hitnPage, 0.1f));
+            StartCoroutine(MyEffect.AlphaFade(hitnPage, 0.1f));
         }
     }
 
     private void HideHintPage()
     {
-        if (this.hitnPage.color.a != 0)
+        if (hitnPage.color.a != 0)
         {
-            this.StartCoroutine(MyEffect.AlphaFade(this.hitnPage, 0.1f, 0));
+            StartCoroutine(MyEffect.AlphaFade(hitnPage, 0.1f, 0));
         }
     }
 
@@ -345,25 +345,25 @@ public class Stage10 : GameManager
     protected override void SetStartSerif()
     {
         // Called once per dialogue advance; serifCount picks the line.
-        string text = this.LoadStageConversation(0, this.serifCount);
-        this.character.SetText(text);
+        string text = LoadStageConversation(0, serifCount);
+        character.SetText(text);
 
         // On the first line gimmick mode is off, the overhead text is cleared and the advance
         // button is shown.
-        if (this.serifCount == 0)
+        if (serifCount == 0)
         {
-            this.setModeForGimmic = OnUpSerif.OFF;
-            this.character.EnableUpSerif(string.Empty);
-            this.character.EnabledAdbanceBtn();
+            setModeForGimmic = OnUpSerif.OFF;
+            character.EnableUpSerif(string.Empty);
+            character.EnabledAdbanceBtn();
         }
-        else if (this.serifCount == this.GetSerifLength(0))
+        else if (serifCount == GetSerifLength(0))
         {
-            this.setModeForGimmic = OnUpSerif.On;
-            this.character.DisabledAdbanceBtn();
-            this.serifCount = 0;
-            this.converSation = null;
+            setModeForGimmic = OnUpSerif.On;
+            character.DisabledAdbanceBtn();
+            serifCount = 0;
+            converSation = null;
         }
 
-        this.serifCount++;
+        serifCount++;
     }
 }

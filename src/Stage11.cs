@@ -60,25 +60,25 @@ public class Stage11 : GameManager
     protected override void StagePerStart()
     {
         // Limits typed input to 10 characters and moves the input field 30 units on Y.
-        this.converSation = this.SetStartSerif;
-        this.StartCoroutine("LateSetSerif");
-        this.uiManager.SetLimitCharacter(10);
-        MyAction.Y_Move(this.uiManager.PlayerInput, 30);
+        converSation = SetStartSerif;
+        StartCoroutine("LateSetSerif");
+        uiManager.SetLimitCharacter(10);
+        MyAction.Y_Move(uiManager.PlayerInput, 30);
 
         // Collection 3 is saved by GetProtection; if it is already held the chicken background is
         // hidden when the stage starts.
-        if (this.isGetCollection(3))
+        if (isGetCollection(3))
         {
-            MyExtention.SetActive(this.bgChikin, false);
+            MyExtention.SetActive(bgChikin, false);
         }
     }
 
     private IEnumerator LateSetSerif()
     {
         yield return new WaitForSeconds(0.2f);
-        if (this.converSation != null)
+        if (converSation != null)
         {
-            this.converSation();
+            converSation();
         }
     }
 
@@ -94,75 +94,75 @@ public class Stage11 : GameManager
         // object in it grants the item.
         if (_hit.name == "st11_film_ss_1ssitem")
         {
-            this.UpFilm();
+            UpFilm();
         }
         else if (_hit.name == "Itemst11_film")
         {
-            this.GetFilm();
+            GetFilm();
         }
         else if (_hit.name == "Itemst11_karikari")
         {
-            this.GetCatFood();
+            GetCatFood();
         }
         else if (_hit.name == "st11_memo_ssitem")
         {
-            this.UpMemo();
+            UpMemo();
         }
         else if (_hit.name == "Itemst11_memo")
         {
-            this.GetMemo();
+            GetMemo();
         }
         else if (_hit.name == "st11_catfood")
         {
-            this.TapCatFoodAction();
+            TapCatFoodAction();
         }
         else if (_hit.name == "st11_catfood_back")
         {
-            this.TurnFrontCatFood();
+            TurnFrontCatFood();
         }
         else if (_hit.name == "SetFilm")
         {
-            this.SetFilm(_hit);
+            SetFilm(_hit);
         }
         else if (_hit.name == "st11_cat_dish")
         {
-            this.SetCatFood();
+            SetCatFood();
         }
         else if (_hit.name == "Gimmic_UpTenkey")
         {
-            this.uiManager.EnableUIInput();
+            uiManager.EnableUIInput();
         }
         else if (_hit.name == "st11_chikinssitem")
         {
-            this.UpChikin();
+            UpChikin();
         }
         else if (_hit.name == "Candyssitem")
         {
-            this.UpCandyPack();
+            UpCandyPack();
         }
         else if (_hit.name == "st6_candy2")
         {
-            this.OpenCandyPack();
+            OpenCandyPack();
         }
         else if (_hit.name == "Itemst6_ball_notCol")
         {
-            this.GetCandy();
+            GetCandy();
         }
         else if (_hit.name == "Itemst11_chikin")
         {
-            this.GetChikin();
+            GetChikin();
         }
         else if (_hit.name == "st6_candyssitem")
         {
-            this.UpProtectionPack();
+            UpProtectionPack();
         }
         else if (_hit.name == "st6_candy")
         {
-            this.OpenProtectionPack();
+            OpenProtectionPack();
         }
         else if (_hit.name == "Itemst6_ball")
         {
-            this.GetProtection();
+            GetProtection();
         }
     }
 
@@ -174,7 +174,7 @@ public class Stage11 : GameManager
     {
         if (_hit.name == "BtnClose")
         {
-            this.uiManager.DisableInput();
+            uiManager.DisableInput();
         }
     }
 
@@ -184,15 +184,15 @@ public class Stage11 : GameManager
     protected override void AnswerCheckForTenkey()
     {
         // The match path is delayed 0.15 seconds so the press effect can play first.
-        this.StartCoroutine(MyEffect.PushEffect(this.tnkeyOkBtn, 0.1f));
+        StartCoroutine(MyEffect.PushEffect(tnkeyOkBtn, 0.1f));
 
-        if (this.isTextAnswerMatch())
+        if (isTextAnswerMatch())
         {
-            this.Invoke("MatchTenkey", 0.15f);
+            Invoke("MatchTenkey", 0.15f);
         }
         else
         {
-            this.StartCoroutine(this.UnMatcTenkey());
+            StartCoroutine(UnMatcTenkey());
         }
     }
 
@@ -205,230 +205,230 @@ public class Stage11 : GameManager
 
         // The correct code moves input from the tenkey background to the box and disables the
         // typed input field.
-        MyExtention.InVailCollider(this.bgTenkey);
-        MyExtention.VailCollider(this.bgBox);
-        MyExtention.InVailCollider(this.uiManager.PlayerInput);
-        this.character.SetText(this.LoadCommomSerif(1));
+        MyExtention.InVailCollider(bgTenkey);
+        MyExtention.VailCollider(bgBox);
+        MyExtention.InVailCollider(uiManager.PlayerInput);
+        character.SetText(LoadCommomSerif(1));
     }
 
     private void UpFilm()
     {
-        this.btnManager.GimmicItemAction("st11_film",GameTextData.SoundSwitch.ON);
+        btnManager.GimmicItemAction("st11_film",GameTextData.SoundSwitch.ON);
     }
 
     private void GetFilm()
     {
         // Each Get method checks a flag so a second tap cannot grant the same item twice.
-        if (this.isGetFilm)
+        if (isGetFilm)
         {
             return;
         }
 
-        this.itemManager.ItemGet(1, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
-        MyExtention.SetActive(this.bgFilm, false);
-        this.isGetFilm = true;
+        itemManager.ItemGet(1, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
+        MyExtention.SetActive(bgFilm, false);
+        isGetFilm = true;
     }
 
     private void SetFilm(Transform _hit)
     {
-        if (this.isSetFilm)
+        if (isSetFilm)
         {
             return;
         }
 
         // The film sticks only if it is the item currently selected; the flag then keeps it from
         // being set twice.
-        if (this.itemManager.UseItemCheck("st11_film", false))
+        if (itemManager.UseItemCheck("st11_film", false))
         {
-            this.itemManager.UseItemViewDisable("st11_film");
-            this.character.SetText(this.LoadStageSerif(5));
+            itemManager.UseItemViewDisable("st11_film");
+            character.SetText(LoadStageSerif(5));
             MyExtention.Show(_hit);
-            this.isSetFilm = true;
+            isSetFilm = true;
         }
     }
 
     private void UpChikin()
     {
-        this.btnManager.GimmicItemAction("st11_chikin", GameTextData.SoundSwitch.ON);
+        btnManager.GimmicItemAction("st11_chikin", GameTextData.SoundSwitch.ON);
     }
 
     private void GetChikin()
     {
-        if (this.isGetCatChikin)
+        if (isGetCatChikin)
         {
             return;
         }
 
-        this.itemManager.ItemGet(5, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
-        this.isGetCatChikin = true;
+        itemManager.ItemGet(5, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
+        isGetCatChikin = true;
     }
 
     private void UpCatFood()
     {
-        this.btnManager.GimmicItemAction("st11_karikari", GameTextData.SoundSwitch.ON);
+        btnManager.GimmicItemAction("st11_karikari", GameTextData.SoundSwitch.ON);
     }
 
     private void GetCatFood()
     {
-        if (this.isGetCatFood)
+        if (isGetCatFood)
         {
             return;
         }
 
-        this.itemManager.ItemGet(0, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
-        this.isGetCatFood = true;
+        itemManager.ItemGet(0, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
+        isGetCatFood = true;
     }
 
     private void TapCatFoodAction()
     {
         // Before the food is taken, tapping the pack raises it so it can be taken; after that, the
         // tap turns it to its back.
-        if (this.isGetCatFood)
+        if (isGetCatFood)
         {
-            this.TurnBackCatFood();
+            TurnBackCatFood();
         }
         else
         {
-            this.UpCatFood();
+            UpCatFood();
         }
     }
 
     private void TurnFrontCatFood()
     {
-        MyExtention.SetActive(this.catFoodPack[0], true);
-        MyExtention.SetActive(this.catFoodPack[1], false);
+        MyExtention.SetActive(catFoodPack[0], true);
+        MyExtention.SetActive(catFoodPack[1], false);
 
         // Any text still typing is finished before the new line is set.
-        if (!this.character.isCompleteDispText)
+        if (!character.isCompleteDispText)
         {
-            this.character.ShowAllChar();
+            character.ShowAllChar();
         }
 
-        this.character.SetText(this.LoadStageSerif(0));
+        character.SetText(LoadStageSerif(0));
 
         // isTurn records which side is shown so st11CatFoodSerif picks the matching line.
-        this.isTurn = false;
+        isTurn = false;
     }
 
     private void TurnBackCatFood()
     {
-        MyExtention.SetActive(this.catFoodPack[0], false);
-        MyExtention.SetActive(this.catFoodPack[1], true);
+        MyExtention.SetActive(catFoodPack[0], false);
+        MyExtention.SetActive(catFoodPack[1], true);
 
-        if (!this.character.isCompleteDispText)
+        if (!character.isCompleteDispText)
         {
-            this.character.ShowAllChar();
+            character.ShowAllChar();
         }
 
-        if (this.isSetFilm)
+        if (isSetFilm)
         {
-            this.character.SetText(this.LoadStageSerif(5));
+            character.SetText(LoadStageSerif(5));
         }
         else
         {
-            this.character.SetText(this.LoadStageSerif(2));
+            character.SetText(LoadStageSerif(2));
         }
 
-        this.isTurn = true;
+        isTurn = true;
     }
 
     private void UpProtectionPack()
     {
-        this.btnManager.GimmicAction("UpProtectionPack", GameTextData.SoundSwitch.ON);
+        btnManager.GimmicAction("UpProtectionPack", GameTextData.SoundSwitch.ON);
     }
 
     private void OpenProtectionPack()
     {
-        this.btnManager.GimmicItemAction("st6_ball",GameTextData.SoundSwitch.ON);
+        btnManager.GimmicItemAction("st6_ball",GameTextData.SoundSwitch.ON);
     }
 
     private void GetProtection()
     {
-        if (this.isGetProtection)
+        if (isGetProtection)
         {
             return;
         }
 
         // Marking collection 3 here is what hides the chicken background on later runs of this
         // stage.
-        this.itemManager.ItemGet(4, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
-        this.MemoryGetCollection(3);
-        this.itemManager.UseItemViewDisable("st6_ball");
-        this.btnManager.ResetGimmicUp();
-        MyExtention.InVisible(this.bgCandy);
+        itemManager.ItemGet(4, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
+        MemoryGetCollection(3);
+        itemManager.UseItemViewDisable("st6_ball");
+        btnManager.ResetGimmicUp();
+        MyExtention.InVisible(bgCandy);
         // Both rewards send the cat away and clear isShowCat so the dish accepts food again.
-        this.bgCat.animation.Play("st11CatAway");
-        this.isShowCat = false;
-        this.isGetProtection = true;
+        bgCat.animation.Play("st11CatAway");
+        isShowCat = false;
+        isGetProtection = true;
     }
 
     private void UpCandyPack()
     {
-        this.btnManager.GimmicAction("UpCandyPack", GameTextData.SoundSwitch.ON);
+        btnManager.GimmicAction("UpCandyPack", GameTextData.SoundSwitch.ON);
     }
 
     private void OpenCandyPack()
     {
-        this.btnManager.GimmicItemAction("st6_ball_notCol", GameTextData.SoundSwitch.ON);
+        btnManager.GimmicItemAction("st6_ball_notCol", GameTextData.SoundSwitch.ON);
     }
 
     private void GetCandy()
     {
-        if (this.isGetCandy)
+        if (isGetCandy)
         {
             return;
         }
 
         // Only this item is granted with its sound switched off.
-        this.itemManager.ItemGet(2, GameTextData.SoundSwitch.OFF, ItemManager.ScreenUp.On);
-        this.itemManager.UseItemViewDisable("st6_candy2");
-        this.btnManager.ResetGimmicUp();
-        MyExtention.InVisible(this.bgCandy);
-        this.bgCat.animation.Play("st11CatAway");
-        this.isShowCat = false;
-        this.isGetCandy = true;
+        itemManager.ItemGet(2, GameTextData.SoundSwitch.OFF, ItemManager.ScreenUp.On);
+        itemManager.UseItemViewDisable("st6_candy2");
+        btnManager.ResetGimmicUp();
+        MyExtention.InVisible(bgCandy);
+        bgCat.animation.Play("st11CatAway");
+        isShowCat = false;
+        isGetCandy = true;
     }
 
     private void UpMemo()
     {
-        this.btnManager.GimmicItemAction("st11_memo", GameTextData.SoundSwitch.ON);
+        btnManager.GimmicItemAction("st11_memo", GameTextData.SoundSwitch.ON);
     }
 
     private void GetMemo()
     {
-        this.itemManager.ItemGet(3, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
-        this.StageClear();
+        itemManager.ItemGet(3, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
+        StageClear();
     }
 
     private void SetCatFood()
     {
         // While the cat is out with a reward the dish refuses more food.
-        if(this.isShowCat)
+        if(isShowCat)
         {
-            this.character.EnableUpSerif("猫が何か持ってきているわ。");
+            character.EnableUpSerif("猫が何か持ってきているわ。");
             return;
         }
 
         // Dry food is checked before chicken, so if both pass only dry food is used; each selects
         // a different reward.
-        if (this.itemManager.UseItemCheck("st11_karikari", false))
+        if (itemManager.UseItemCheck("st11_karikari", false))
         {
-            this.itemManager.UseItemViewDisable("st11_karikari");
+            itemManager.UseItemViewDisable("st11_karikari");
             // Input stays blocked until FadeOutCatFood, once the cat has come.
-            this.btnManager.EnableDefence();
-            this.StartCoroutine(MyEffect.AlphaFade(this.bgCatFood, 0.5f));
+            btnManager.EnableDefence();
+            StartCoroutine(MyEffect.AlphaFade(bgCatFood, 0.5f));
             // The cat animation starts 1 second after the dish fade begins, then the food fades
             // out 2.8 seconds after that.
-            this.Invoke("PlayCatAnime", 1);
-            this.EnableItem();
+            Invoke("PlayCatAnime", 1);
+            EnableItem();
         }
-        else if (this.itemManager.UseItemCheck("st11_chikin", false))
+        else if (itemManager.UseItemCheck("st11_chikin", false))
         {
-            this.itemManager.UseItemViewDisable("st11_chikin");
-            this.btnManager.EnableDefence();
-            this.StartCoroutine(MyEffect.AlphaFade(this.bgCatFoodChikin, 0.5f));
-            this.Invoke("PlayCatAnime", 1);
-            this.EnableItem();
+            itemManager.UseItemViewDisable("st11_chikin");
+            btnManager.EnableDefence();
+            StartCoroutine(MyEffect.AlphaFade(bgCatFoodChikin, 0.5f));
+            Invoke("PlayCatAnime", 1);
+            EnableItem();
         }
     }
 
@@ -436,85 +436,85 @@ public class Stage11 : GameManager
     {
         // The reward is chosen from the item manager's last used item name, so it depends on the
         // UseItemCheck call just made.
-        string usedName = this.itemManager.usedItemName;
+        string usedName = itemManager.usedItemName;
         switch (usedName)
         {
             case "st11_karikari":
-                MyExtention.SetActive(this.candy, true);
+                MyExtention.SetActive(candy, true);
                 break;
 
             case "st11_chikin":
-                MyExtention.SetActive(this.protection, true);
+                MyExtention.SetActive(protection, true);
                 break;
         }
     }
 
     private void PlayCatAnime()
     {
-        this.bgCat.animation.Play("st11catAnime");
-        this.isShowCat = true;
-        this.Invoke("FadeOutCatFood", 2.8f);
+        bgCat.animation.Play("st11catAnime");
+        isShowCat = true;
+        Invoke("FadeOutCatFood", 2.8f);
     }
 
     private void FadeOutCatFood()
     {
         // The name is read again 3.8 seconds after feeding and chooses which food sprite fades
         // out.
-        this.usedItemName = this.itemManager.usedItemName;
-        switch (this.usedItemName)
+        usedItemName = itemManager.usedItemName;
+        switch (usedItemName)
         {
             case "st11_karikari":
-                this.StartCoroutine(MyEffect.AlphaFade(this.bgCatFood, 0.5f, 0));
+                StartCoroutine(MyEffect.AlphaFade(bgCatFood, 0.5f, 0));
                 break;
 
             case "st11_chikin":
-                this.StartCoroutine(MyEffect.AlphaFade(this.bgCatFoodChikin, 0.5f, 0));
+                StartCoroutine(MyEffect.AlphaFade(bgCatFoodChikin, 0.5f, 0));
                 break;
         }
-        this.btnManager.DisableDefece();
+        btnManager.DisableDefece();
     }
 
     protected override void SetStartSerif()
     {
-        string text = this.LoadStageConversation(0, this.serifCount);
-        this.character.SetText(text);
+        string text = LoadStageConversation(0, serifCount);
+        character.SetText(text);
 
-        if (this.serifCount == 0)
+        if (serifCount == 0)
         {
-            this.setModeForGimmic = OnUpSerif.OFF;
-            this.character.EnableUpSerif(string.Empty);
-            this.character.EnabledAdbanceBtn();
+            setModeForGimmic = OnUpSerif.OFF;
+            character.EnableUpSerif(string.Empty);
+            character.EnabledAdbanceBtn();
         }
-        else if (this.serifCount == this.GetSerifLength(0))
+        else if (serifCount == GetSerifLength(0))
         {
-            this.setModeForGimmic = OnUpSerif.On;
-            this.character.DisabledAdbanceBtn();
-            this.serifCount = 0;
-            this.converSation = null;
+            setModeForGimmic = OnUpSerif.On;
+            character.DisabledAdbanceBtn();
+            serifCount = 0;
+            converSation = null;
         }
 
-        this.serifCount++;
+        serifCount++;
     }
 
     protected override void st11CatFoodSerif()
     {
         // Film set and back shown gives line 5, back only gives line 2, front gives line 0.
-        if (this.isSetFilm && this.isTurn)
+        if (isSetFilm && isTurn)
         {
-            this.character.SetText(this.LoadStageSerif(5));
+            character.SetText(LoadStageSerif(5));
         }
-        else if (this.isTurn)
+        else if (isTurn)
         {
-            this.character.SetText(this.LoadStageSerif(2));
+            character.SetText(LoadStageSerif(2));
         }
-        else if (!this.isTurn)
+        else if (!isTurn)
         {
-            this.character.SetText(this.LoadStageSerif(0));
+            character.SetText(LoadStageSerif(0));
         }
     }
 
     protected override void CatSerif()
     {
-        this.character.SetText(this.LoadCommomSerif(18));
+        character.SetText(LoadCommomSerif(18));
     }
 }

@@ -44,20 +44,20 @@ public class Stage12 : GameManager
 
     protected override void StagePerStart()
     {
-        this.converSation = this.SetStartSerif;
-        this.StartCoroutine("LateSetSerif");
+        converSation = SetStartSerif;
+        StartCoroutine("LateSetSerif");
 
         // The phone rings from the start and keeps ringing until isCallPhone is cleared when it is
         // picked up.
-        this.StartCoroutine(this.CallTellLoop());
+        StartCoroutine(CallTellLoop());
     }
 
     private IEnumerator LateSetSerif()
     {
         yield return new WaitForSeconds(0.2f);
-        if (this.converSation != null)
+        if (converSation != null)
         {
-            this.converSation();
+            converSation();
         }
     }
 
@@ -70,19 +70,19 @@ public class Stage12 : GameManager
     {
         if (_hit.name.Contains("PianoPushs"))
         {
-            this.KeyTypePerAction(_hit);
+            KeyTypePerAction(_hit);
         }
         else if (_hit.name == "st12_phone0")
         {
-            this.TakePhone();
+            TakePhone();
         }
         else if (_hit.name == "st12_tsubossitem")
         {
-            this.UpVase();
+            UpVase();
         }
         else if (_hit.name == "Itemst12_tsubo")
         {
-            this.GetVase();
+            GetVase();
         }
     }
 
@@ -96,13 +96,13 @@ public class Stage12 : GameManager
 
     private void UpVase()
     {
-        this.btnManager.GimmicItemAction("st12_tsubo", GameTextData.SoundSwitch.ON);
+        btnManager.GimmicItemAction("st12_tsubo", GameTextData.SoundSwitch.ON);
     }
 
     private void GetVase()
     {
-        this.itemManager.ItemGet(0, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
-        this.StageClear();
+        itemManager.ItemGet(0, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
+        StageClear();
     }
 
     /// <summary>
@@ -114,15 +114,15 @@ public class Stage12 : GameManager
         // loop, which then runs for the rest of the stage.
         AudioController.Stop("st12_電話鳴る");
         AudioController.Play("st12_電話の受話器取る");
-        MyExtention.SetActive(this.upPhone[0], false);
-        MyExtention.SetActive(this.upPhone[1], true);
-        MyExtention.SetActive(this.phoneSoundEffect, false);
-        this.character.SetText(this.LoadStageSerif(0));
+        MyExtention.SetActive(upPhone[0], false);
+        MyExtention.SetActive(upPhone[1], true);
+        MyExtention.SetActive(phoneSoundEffect, false);
+        character.SetText(LoadStageSerif(0));
 
-        this.isTakePhone = true;
-        this.isCallPhone = false;
+        isTakePhone = true;
+        isCallPhone = false;
 
-        this.StartCoroutine(this.CallSoundLoop());
+        StartCoroutine(CallSoundLoop());
     }
 
     /// <summary>
@@ -132,9 +132,9 @@ public class Stage12 : GameManager
     private IEnumerator CallSoundLoop()
     {
         // Runs every frame while isCallSound is true; PlayCallSoundAnime ends it after four plays.
-        while (this.isCallSound)
+        while (isCallSound)
         {
-            this.PlayCallSoundAnime();
+            PlayCallSoundAnime();
             yield return null;
         }
     }
@@ -144,8 +144,8 @@ public class Stage12 : GameManager
     /// </summary>
     private void ReStartCallSoundLoop()
     {
-        this.isCallSound = true;
-        this.StartCoroutine("CallSoundLoop");
+        isCallSound = true;
+        StartCoroutine("CallSoundLoop");
     }
 
     /// <summary>
@@ -155,21 +155,21 @@ public class Stage12 : GameManager
     {
         // A new play starts only after the last one ends, so plays run back to back with soundNo 0
         // to 3.
-        if (!this.soundVisileEffect.animation.IsPlaying("st12phoneSoundEffect"))
+        if (!soundVisileEffect.animation.IsPlaying("st12phoneSoundEffect"))
         {
             // After four plays the loop stops, the count resets, and it restarts 1 second later,
             // e.g. plays 0,1,2,3, pause, 0,1,2,3.
-            if (this.playCount >= 4)
+            if (playCount >= 4)
             {
-                this.isCallSound = false;
-                this.playCount = 0;
-                this.Invoke("ReStartCallSoundLoop", 1f);
+                isCallSound = false;
+                playCount = 0;
+                Invoke("ReStartCallSoundLoop", 1f);
             }
             else
             {
-                this.soundVisileEffect.soundNo = this.playCount;
-                this.soundVisileEffect.animation.Play();
-                this.playCount++;
+                soundVisileEffect.soundNo = playCount;
+                soundVisileEffect.animation.Play();
+                playCount++;
             }
         }
     }
@@ -180,10 +180,10 @@ public class Stage12 : GameManager
     /// <returns>The tell loop.</returns>
     private IEnumerator CallTellLoop()
     {
-        while (this.isCallPhone)
+        while (isCallPhone)
         {
-            this.PlayCallEffect();
-            this.PlayPhoneShake();
+            PlayCallEffect();
+            PlayPhoneShake();
 
             // The ring clip is only restarted once it has finished, so calling every frame does
             // not stack it.
@@ -198,17 +198,17 @@ public class Stage12 : GameManager
 
     private void PlayCallEffect()
     {
-        if (!this.phoneSoundEffect.animation.IsPlaying("PhoneSoundEffect"))
+        if (!phoneSoundEffect.animation.IsPlaying("PhoneSoundEffect"))
         {
-            MyExtention.PlayAnime(this.phoneSoundEffect);
+            MyExtention.PlayAnime(phoneSoundEffect);
         }
     }
 
     private void PlayPhoneShake()
     {
-        if (!this.upPhone[0].animation.IsPlaying("PhoneShake"))
+        if (!upPhone[0].animation.IsPlaying("PhoneShake"))
         {
-            MyExtention.PlayAnime(this.upPhone[0]);
+            MyExtention.PlayAnime(upPhone[0]);
         }
     }
 
@@ -221,28 +221,28 @@ public class Stage12 : GameManager
         // The "B" test comes first, so a white key name must not contain a B.
         if (_hit.name.Contains("B"))
         {
-            this.BtypeAction(_hit);
+            BtypeAction(_hit);
         }
         else if (_hit.name.Contains("W"))
         {
-            this.WTypeAction(_hit);
+            WTypeAction(_hit);
         }
 
         // After the melody is solved keys still sound, but nothing is recorded or counted.
-        if (this.isMatchPiano)
+        if (isMatchPiano)
         {
             return;
         }
 
         // The fourth tap (index 3) checks the answer; tapCount stays in 0..3, so the four-slot
         // array is never overrun.
-        if (this.tapCount == 3)
+        if (tapCount == 3)
         {
-            this.AnswerChecker();
+            AnswerChecker();
         }
         else
         {
-            this.tapCount++;
+            tapCount++;
         }
     }
 
@@ -257,16 +257,16 @@ public class Stage12 : GameManager
         // int.Parse throw.
         int no = int.Parse(getName.Replace("B", string.Empty));
 
-        this.PianoHalf(no);
+        PianoHalf(no);
         //プレスエフェクト
-        this.StartCoroutine(MyEffect.PushShowEffect(this.typeBKey[no], 0.1f));
+        StartCoroutine(MyEffect.PushShowEffect(typeBKey[no], 0.1f));
 
-        if (this.isMatchPiano)
+        if (isMatchPiano)
         {
             return;
         }
         // The recorded value keeps the letter, e.g. "B2", so answer entries must use this form.
-        this.playerAnswer[this.tapCount] = getName;
+        playerAnswer[tapCount] = getName;
 
     }
 
@@ -322,16 +322,16 @@ public class Stage12 : GameManager
         string getName = _hit.name.Replace("PianoPushs", string.Empty);
         // The digit indexes typeWKey and picks sound 0 to 6; the stored value is for example "W3".
         int no = int.Parse(getName.Replace("W", string.Empty));
-        this.PianoSound(no);
+        PianoSound(no);
         //プレスエフェクト
-        this.StartCoroutine(MyEffect.PushShowEffect(this.typeWKey[no], 0.1f));
+        StartCoroutine(MyEffect.PushShowEffect(typeWKey[no], 0.1f));
 
-        if (this.isMatchPiano)
+        if (isMatchPiano)
         {
             return;
         }
 
-        this.playerAnswer[this.tapCount] = getName;
+        playerAnswer[tapCount] = getName;
     }
 
     /// <summary>
@@ -386,22 +386,22 @@ public class Stage12 : GameManager
     {
         // Match needs answer to hold the four entries in order, in the same "B"/"W" plus digit
         // form.
-        if (Enumerable.SequenceEqual(this.answer, this.playerAnswer))
+        if (Enumerable.SequenceEqual(answer, playerAnswer))
         {
-            this.Match();
+            Match();
         }
         else
         {
-            this.StartCoroutine(this.UnMatcTenkey());
+            StartCoroutine(UnMatcTenkey());
         }
     }
 
     private void Match()
     {
         // Solving the melody reveals the piano box, and isMatchPiano ends further recording.
-        MyExtention.SetActive(this.pianoBox, true);
-        this.character.SetText(this.LoadStageSerif(3));
-        this.isMatchPiano = true;
+        MyExtention.SetActive(pianoBox, true);
+        character.SetText(LoadStageSerif(3));
+        isMatchPiano = true;
     }
 
     /// <summary>
@@ -411,21 +411,21 @@ public class Stage12 : GameManager
     protected override IEnumerator UnMatcTenkey()
     {
         string pretext;
-        pretext = this.character.WordsText.text;
-        this.character.SetText(this.LoadStageSerif(2));
+        pretext = character.WordsText.text;
+        character.SetText(LoadStageSerif(2));
 
         // Input is blocked for the 0.8 second message; afterwards the count and answer are cleared
         // so a new four-note attempt starts.
-        this.btnManager.EnableDefence();
+        btnManager.EnableDefence();
         yield return new WaitForSeconds(0.8f);
-        this.btnManager.DisableDefece();
+        btnManager.DisableDefece();
 
-        this.character.SetText(pretext);
-        this.tapCount = 0;
+        character.SetText(pretext);
+        tapCount = 0;
 
-        for (int i = 0; i < this.playerAnswer.Length; i++)
+        for (int i = 0; i < playerAnswer.Length; i++)
         {
-            this.playerAnswer[i] = string.Empty;
+            playerAnswer[i] = string.Empty;
         }
     }
 
@@ -436,36 +436,36 @@ public class Stage12 : GameManager
     /// </summary>
     protected override void SetStartSerif()
     {
-        string text = this.LoadStageConversation(0, this.serifCount);
-        this.character.SetText(text);
+        string text = LoadStageConversation(0, serifCount);
+        character.SetText(text);
 
-        if (this.serifCount == 0)
+        if (serifCount == 0)
         {
-            this.setModeForGimmic = OnUpSerif.OFF;
-            this.character.EnableUpSerif(string.Empty);
-            this.character.EnabledAdbanceBtn();
+            setModeForGimmic = OnUpSerif.OFF;
+            character.EnableUpSerif(string.Empty);
+            character.EnabledAdbanceBtn();
         }
-        else if (this.serifCount == this.GetSerifLength(0))
+        else if (serifCount == GetSerifLength(0))
         {
-            this.setModeForGimmic = OnUpSerif.On;
-            this.character.DisabledAdbanceBtn();
-            this.serifCount = 0;
-            this.converSation = null;
+            setModeForGimmic = OnUpSerif.On;
+            character.DisabledAdbanceBtn();
+            serifCount = 0;
+            converSation = null;
         }
 
-        this.serifCount++;
+        serifCount++;
     }
 
     protected override void PhoneSerif()
     {
         // Line 0 once the receiver has been taken, line 5 before that.
-        if (this.isTakePhone)
+        if (isTakePhone)
         {
-            this.character.SetText(this.LoadStageSerif(0));
+            character.SetText(LoadStageSerif(0));
         }
         else
         {
-            this.character.SetText(this.LoadStageSerif(5));
+            character.SetText(LoadStageSerif(5));
         }
     }
 
@@ -473,9 +473,9 @@ public class Stage12 : GameManager
     {
         // After the melody is solved the piano keeps showing the solved line in place of the base
         // reply.
-        if (this.isMatchPiano)
+        if (isMatchPiano)
         {
-            this.character.SetText(this.LoadStageSerif(3));
+            character.SetText(LoadStageSerif(3));
         }
         else
         {
