@@ -35,8 +35,8 @@ public class CollectionManager : MonoBehaviour {
 			//入手済みのものは白くする
 			st = PlayerPrefs.GetString("Collection"+i, string.Empty);
 			if (st == "true") {
-				MyExtention.White(collection[i]);
-				MyExtention.VailCollider(collection[i]);
+				collection[i].White();
+				collection[i].VailCollider();
 			}
 		}
 	}
@@ -80,25 +80,25 @@ public class CollectionManager : MonoBehaviour {
 	//発言を開く
 	private IEnumerator FadeInText(string _text) {
 		//もし非表示であったら
-		if (!MyExtention.ActiveSelf(textBase)) {
+		if (!textBase.ActiveSelf()) {
 			//表示状態に変更する
-			MyExtention.SetActive(textBase, true);
+			textBase.SetActive(true);
 		}
 		text.text = _text;
 		//フェードインしきるまで待つ
 		yield return StartCoroutine(MyEffect.AlphaFade(textArea,0.5f, 255f));
 		// The close button's collider turns on only after the fade-in ends, so a close cannot
 		// begin halfway through.
-		MyExtention.VailCollider(btnClose);
+		btnClose.VailCollider();
 	}
 	//発言を閉じる
 	private IEnumerator FadeOutText() {
 		// The collider is turned off first so a second press cannot start another fade-out while
 		// this one runs.
-		MyExtention.InVailCollider(btnClose);
+		btnClose.InVailCollider();
 		yield return StartCoroutine(MyEffect.AlphaFade(textArea,0.5f, 0f));
-		if (MyExtention.ActiveSelf(textBase)) {
-			MyExtention.SetActive(textBase, false);
+		if (textBase.ActiveSelf()) {
+			textBase.SetActive(false);
 		}
 	}
 	//Titleへ戻る

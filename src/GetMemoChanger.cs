@@ -25,7 +25,7 @@ public class GetMemoChanger : MonoBehaviour {
             SetMemo();
         }else
         {
-            MyExtention.SetActive(memoShowBtn, false);
+            memoShowBtn.SetActive(false);
         }
     }
 

@@ -84,7 +84,7 @@ public class ItemManager : Singleton<ItemManager> {
     /// </summary>
     public void UseItem(int _no)
     {
-        if (MyExtention.isRenderer(ownItem[_no - 1]))
+        if (ownItem[_no - 1].isRenderer())
         {
             if (!itemPush[_no - 1])
             {
@@ -254,7 +254,7 @@ public class ItemManager : Singleton<ItemManager> {
     {
         for (int i = 0; i < ownItem.Length; i++)
         {
-            MyExtention.InVailCollider(ownItem[i]);
+            ownItem[i].InVailCollider();
             ownItemBox[i].color = Color.gray;
         }
     }
@@ -263,7 +263,7 @@ public class ItemManager : Singleton<ItemManager> {
     {
         for (int i = 0; i < ownItem.Length; i++)
         {
-            MyExtention.VailCollider(ownItem[i]);
+            ownItem[i].VailCollider();
             ownItemBox[i].color = Color.white;
         }
     }
@@ -280,14 +280,14 @@ public class ItemManager : Singleton<ItemManager> {
             if (UseItemName == ItemName[i])
             {
                 ItemName[i] = string.Empty;
-                MyExtention.Hide(ownItem[i]);
+                ownItem[i].Hide();
                 ownItemBox[i].spriteName = "ui_itembox_off";
                 itemPush[i] = false;
                 itemUpPush[i] = false;
             }
 
             // アイテムが空いている場所を検知しておく
-            if (!MyExtention.isRenderer(ownItem[i]) && !isEmptyFlg)
+            if (!ownItem[i].isRenderer() && !isEmptyFlg)
             {
                 isEmptyFlg = true;
                 itemEmpty = i;
@@ -323,7 +323,7 @@ public class ItemManager : Singleton<ItemManager> {
     {
         if (Singleton<GameManager>.Instance != null && Singleton<GameManager>.Instance.tapItemBgObject != null)
         {
-            MyExtention.SetActive(Singleton<GameManager>.Instance.tapItemBgObject, false);
+            Singleton<GameManager>.Instance.tapItemBgObject.SetActive(false);
             Singleton<GameManager>.Instance.tapItemBgObject = null;
         }
     }
@@ -347,13 +347,13 @@ public class ItemManager : Singleton<ItemManager> {
         {
             tk2dSprite itemInfo = GameObject.Find("Item" + _messageArgment).GetComponent<tk2dSprite>();
             itemSpriteName = itemInfo.GetCurrentSpriteDef().name;
-            MyExtention.SetActive(itemInfo, false);
+            itemInfo.SetActive(false);
         }
         catch (System.Exception)
         {
             SpriteRenderer itemInfo2 = GameObject.Find("Item" + _messageArgment).GetComponent<SpriteRenderer>();
             itemSpriteName = itemInfo2.sprite.name;
-            MyExtention.SetActive(itemInfo2, false);
+            itemInfo2.SetActive(false);
         }
 
 
@@ -374,12 +374,12 @@ public class ItemManager : Singleton<ItemManager> {
     void InToItemBox(string _itemSpriteName)
     {
         // 一番若い番号のアイテム欄に空きがまだ存在するか
-        if (itemEmpty < ownItem.Length && !MyExtention.isRenderer(ownItem[itemEmpty]))
+        if (itemEmpty < ownItem.Length && !ownItem[itemEmpty].isRenderer())
         {
             ItemName[itemEmpty] = _itemSpriteName;
             ownItem[itemEmpty].spriteName = ItemName[itemEmpty];
-            MyExtention.Show(ownItem[itemEmpty]);
-            MyExtention.FitItemBox(ownItem[itemEmpty], 80);
+            ownItem[itemEmpty].Show();
+            ownItem[itemEmpty].FitItemBox(80);
 
             ownItemBox[itemEmpty].spriteName = "ui_itembox_off";
 
@@ -410,9 +410,9 @@ public class ItemManager : Singleton<ItemManager> {
             }
 
             ItemName[itemEmpty] = _itemSpriteName;
-            MyExtention.Show(ownItem[itemEmpty]);
+            ownItem[itemEmpty].Show();
             ownItem[itemEmpty].spriteName = ItemName[itemEmpty];
-            MyExtention.FitItemBox(ownItem[itemEmpty], 80);
+            ownItem[itemEmpty].FitItemBox(80);
 
             ownItemBox[itemEmpty].spriteName = "ui_itembox_off";
 
@@ -428,7 +428,7 @@ public class ItemManager : Singleton<ItemManager> {
         itemEmpty = 0;
         for (int i = 0; i < ownItem.Length; i++)
         {
-            if (MyExtention.isRenderer(ownItem[i]))
+            if (ownItem[i].isRenderer())
             {
                 itemEmpty++;
             }

@@ -106,7 +106,7 @@ public class SelectManager : Singleton<SelectManager> {
                 {
                     // Clearing stage i+1 unlocks the next stage's button; the last stage has no
                     // next one.
-                    MyExtention.Vaild(stSprite[i + 1]);
+                    stSprite[i + 1].Vaild();
                 }
             }
             else
@@ -120,7 +120,7 @@ public class SelectManager : Singleton<SelectManager> {
                 // 配列の最後じゃない場合
                 if (i != 14)
                 {
-                    MyExtention.Invaild(stSprite[i + 1]);
+                    stSprite[i + 1].Invaild();
                 }
             }
         }

@@ -101,8 +101,8 @@ public class Stage10 : GameManager
         // one, so the box is only reachable after the code is solved.
         base.MatchTenkey();
 
-        MyExtention.InVailCollider(bgTenkey);
-        MyExtention.VailCollider(bgFloorBox);
+        bgTenkey.InVailCollider();
+        bgFloorBox.VailCollider();
         character.SetText(LoadCommomSerif(1));
         // TenkeyInVail runs 0.2 seconds later rather than at once.
         Invoke("TenkeyInvail", 0.2f);
@@ -126,14 +126,14 @@ public class Stage10 : GameManager
         if (isShowHint)
         {
             character.SetText(LoadStageSerif(2));
-            MyExtention.SetActive(hitnPage, true);
+            hitnPage.SetActive(true);
         }
         else
         {
             character.SetText(LoadStageSerif(0));
             for (int i = 0; i < directCharacter.Length; i++)
             {
-                MyExtention.SetActive(directCharacter[i], true);
+                directCharacter[i].SetActive(true);
             }
         }
     }
@@ -149,12 +149,12 @@ public class Stage10 : GameManager
 
         for (int i = 0; i < directCharacter.Length; i++)
         {
-            MyExtention.SetActive(directCharacter[i], false);
+            directCharacter[i].SetActive(false);
         }
 
         if (isShowHint)
         {
-            MyExtention.SetActive(hitnPage, false);
+            hitnPage.SetActive(false);
         }
         else
         {
@@ -267,7 +267,7 @@ public class Stage10 : GameManager
     {
         // The tapped side's collider is off for the whole animation so it cannot be turned again
         // mid-flip.
-        MyExtention.InVailCollider(_hit);
+        _hit.InVailCollider();
 
         // Left fades page 0 then page 1 in, then out in the same order; Right uses the reverse
         // order. A name containing neither only toggles the collider.
@@ -294,7 +294,7 @@ public class Stage10 : GameManager
             yield return StartCoroutine(MyEffect.AlphaFade(bookPage[0], 0.2f, 0));
         }
 
-        MyExtention.VailCollider(_hit);
+        _hit.VailCollider();
     }
 
     /// <summary>

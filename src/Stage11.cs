@@ -69,7 +69,7 @@ public class Stage11 : GameManager
         // hidden when the stage starts.
         if (isGetCollection(3))
         {
-            MyExtention.SetActive(bgChikin, false);
+            bgChikin.SetActive(false);
         }
     }
 
@@ -205,9 +205,9 @@ public class Stage11 : GameManager
 
         // The correct code moves input from the tenkey background to the box and disables the
         // typed input field.
-        MyExtention.InVailCollider(bgTenkey);
-        MyExtention.VailCollider(bgBox);
-        MyExtention.InVailCollider(uiManager.PlayerInput);
+        bgTenkey.InVailCollider();
+        bgBox.VailCollider();
+        uiManager.PlayerInput.InVailCollider();
         character.SetText(LoadCommomSerif(1));
     }
 
@@ -225,7 +225,7 @@ public class Stage11 : GameManager
         }
 
         itemManager.ItemGet(1, GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.On);
-        MyExtention.SetActive(bgFilm, false);
+        bgFilm.SetActive(false);
         isGetFilm = true;
     }
 
@@ -242,7 +242,7 @@ public class Stage11 : GameManager
         {
             itemManager.UseItemViewDisable("st11_film");
             character.SetText(LoadStageSerif(5));
-            MyExtention.Show(_hit);
+            _hit.Show();
             isSetFilm = true;
         }
     }
@@ -295,8 +295,8 @@ public class Stage11 : GameManager
 
     private void TurnFrontCatFood()
     {
-        MyExtention.SetActive(catFoodPack[0], true);
-        MyExtention.SetActive(catFoodPack[1], false);
+        catFoodPack[0].SetActive(true);
+        catFoodPack[1].SetActive(false);
 
         // Any text still typing is finished before the new line is set.
         if (!character.isCompleteDispText)
@@ -312,8 +312,8 @@ public class Stage11 : GameManager
 
     private void TurnBackCatFood()
     {
-        MyExtention.SetActive(catFoodPack[0], false);
-        MyExtention.SetActive(catFoodPack[1], true);
+        catFoodPack[0].SetActive(false);
+        catFoodPack[1].SetActive(true);
 
         if (!character.isCompleteDispText)
         {
@@ -355,7 +355,7 @@ public class Stage11 : GameManager
         MemoryGetCollection(3);
         itemManager.UseItemViewDisable("st6_ball");
         btnManager.ResetGimmicUp();
-        MyExtention.InVisible(bgCandy);
+        bgCandy.InVisible();
         // Both rewards send the cat away and clear isShowCat so the dish accepts food again.
         bgCat.animation.Play("st11CatAway");
         isShowCat = false;
@@ -383,7 +383,7 @@ public class Stage11 : GameManager
         itemManager.ItemGet(2, GameTextData.SoundSwitch.OFF, ItemManager.ScreenUp.On);
         itemManager.UseItemViewDisable("st6_candy2");
         btnManager.ResetGimmicUp();
-        MyExtention.InVisible(bgCandy);
+        bgCandy.InVisible();
         bgCat.animation.Play("st11CatAway");
         isShowCat = false;
         isGetCandy = true;
@@ -440,11 +440,11 @@ public class Stage11 : GameManager
         switch (usedName)
         {
             case "st11_karikari":
-                MyExtention.SetActive(candy, true);
+                candy.SetActive(true);
                 break;
 
             case "st11_chikin":
-                MyExtention.SetActive(protection, true);
+                protection.SetActive(true);
                 break;
         }
     }

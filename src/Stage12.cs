@@ -114,9 +114,9 @@ public class Stage12 : GameManager
         // loop, which then runs for the rest of the stage.
         AudioController.Stop("st12_電話鳴る");
         AudioController.Play("st12_電話の受話器取る");
-        MyExtention.SetActive(upPhone[0], false);
-        MyExtention.SetActive(upPhone[1], true);
-        MyExtention.SetActive(phoneSoundEffect, false);
+        upPhone[0].SetActive(false);
+        upPhone[1].SetActive(true);
+        phoneSoundEffect.SetActive(false);
         character.SetText(LoadStageSerif(0));
 
         isTakePhone = true;
@@ -200,7 +200,7 @@ public class Stage12 : GameManager
     {
         if (!phoneSoundEffect.animation.IsPlaying("PhoneSoundEffect"))
         {
-            MyExtention.PlayAnime(phoneSoundEffect);
+            phoneSoundEffect.PlayAnime();
         }
     }
 
@@ -208,7 +208,7 @@ public class Stage12 : GameManager
     {
         if (!upPhone[0].animation.IsPlaying("PhoneShake"))
         {
-            MyExtention.PlayAnime(upPhone[0]);
+            upPhone[0].PlayAnime();
         }
     }
 
@@ -399,7 +399,7 @@ public class Stage12 : GameManager
     private void Match()
     {
         // Solving the melody reveals the piano box, and isMatchPiano ends further recording.
-        MyExtention.SetActive(pianoBox, true);
+        pianoBox.SetActive(true);
         character.SetText(LoadStageSerif(3));
         isMatchPiano = true;
     }

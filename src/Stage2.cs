@@ -30,7 +30,7 @@ public class Stage2 : GameManager
         // stage.
         if (isGetCollection(0))
         {
-            MyExtention.SetActive(protection, false);
+            protection.SetActive(false);
         }
     }
 
@@ -132,7 +132,7 @@ public class Stage2 : GameManager
     {
         base.MatchTenkey();
         // The tenkey background collider is disabled so the solved keypad cannot be opened again.
-        MyExtention.InVailCollider(bgTenkey);
+        bgTenkey.InVailCollider();
         character.SetText(LoadCommomSerif(1));
         // TenkeyInVail runs 0.15 seconds later, after the base match handling.
         Invoke("TenkeyInVail", 0.15f);
@@ -186,7 +186,7 @@ public class Stage2 : GameManager
         // The box cover can only be removed after the tenkey code has matched.
         if (isTenkeyMatch)
         {
-            MyExtention.SetActive(_hit, false);
+            _hit.SetActive(false);
         }
     }
 
@@ -203,7 +203,7 @@ public class Stage2 : GameManager
             // tapped.
             StartCoroutine(MyEffect.AlphaFade(dirt, 0.8f, 0f, () =>
             {
-                MyExtention.SetActive(dirt, false);;
+                dirt.SetActive(false);;
             }));
             character.EnableUpSerif(LoadStageSerif(4));
         }

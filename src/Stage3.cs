@@ -145,9 +145,9 @@ public class Stage3 : GameManager
             {
                 return;
             }
-            if (!MyExtention.ActiveSelf(roomLight))
+            if (!roomLight.ActiveSelf())
             {
-                MyExtention.SetActive(roomLight, true);
+                roomLight.SetActive(true);
             }
             StartCoroutine(PlayHintAnime());
         }
@@ -255,9 +255,9 @@ public class Stage3 : GameManager
     bool coolTime { get; set; }
     void StopHintAnime()
     {
-        if(MyExtention.ActiveSelf(roomLight))
+        if(roomLight.ActiveSelf())
         {
-            MyExtention.SetActive(roomLight, false);
+            roomLight.SetActive(false);
         }
         if (!isHintAnime)
         {
@@ -267,7 +267,7 @@ public class Stage3 : GameManager
         // VailBgLamp.
         coolTime = true;
         Debug.Log("move it from StopHintAnime ============ ");
-        MyExtention.InVailCollider(bgLamp);
+        bgLamp.InVailCollider();
         Invoke("VailBgLamp", 1.5f);
         for (int i = 0; i < floorLight.Length; i++ )
         {
@@ -280,7 +280,7 @@ public class Stage3 : GameManager
 
     void VailBgLamp()
     {
-        MyExtention.VailCollider(bgLamp);
+        bgLamp.VailCollider();
         coolTime = false;
     }
 
@@ -384,7 +384,7 @@ public class Stage3 : GameManager
 
     void PlayShakePictureAnime()
     {
-        MyExtention.PlayAnime(upPicture);
+        upPicture.PlayAnime();
     }
 
     bool isMatchTap { get; set; }
@@ -392,7 +392,7 @@ public class Stage3 : GameManager
     {
         for (int i = 0; i < tapPoint.Length; i++)
         {
-            MyExtention.SetActive(tapPoint[i], false);
+            tapPoint[i].SetActive(false);
         }
         AudioController.Play("正解音");
         character.SetText(LoadCommomSerif(1));
@@ -408,7 +408,7 @@ public class Stage3 : GameManager
         yield return  new WaitForSeconds(0.8f);
         btnManager.GimmicClose(GameTextData.SoundSwitch.ON);
         yield return new WaitForSeconds(0.3f);
-        MyExtention.PlayAnime(bgMemo);
+        bgMemo.PlayAnime();
         yield return new WaitForSeconds(1f);
         btnManager.DisableDefece();
     }
@@ -421,12 +421,12 @@ public class Stage3 : GameManager
     {
         for (int i = 0; i < tapPoint.Length; i++)
         {
-            MyExtention.InVailCollider(tapPoint[i]);
+            tapPoint[i].InVailCollider();
         }
         yield return StartCoroutine(base.UnMatcTenkey());
         for (int i = 0; i < tapPoint.Length; i++)
         {
-            MyExtention.VailCollider(tapPoint[i]);
+            tapPoint[i].VailCollider();
         }
         tapCount = 0;
         for (int i = 0; i < playerAnswer.Length; i++ )

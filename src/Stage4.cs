@@ -103,9 +103,9 @@ public class Stage4 : GameManager
         Invoke("InvailPatternBtns", 0.15f);
         base.MatchTenkey();
         character.SetText(LoadCommomSerif(1));
-        MyExtention.InVailCollider(bgTenkey);
+        bgTenkey.InVailCollider();
         // Solving the pattern makes the small shelf tappable.
-        MyExtention.VailCollider(bgShelfS);
+        bgShelfS.VailCollider();
 
     }
 
@@ -113,7 +113,7 @@ public class Stage4 : GameManager
     {
         for (int i = 0; i < patternBtns.Length; i++)
         {
-            MyExtention.InVailCollider(patternBtns[i]);
+            patternBtns[i].InVailCollider();
         }
     }
 

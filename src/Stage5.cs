@@ -157,7 +157,7 @@ public class Stage5 : GameManager
         {
             return;
         }
-        MyExtention.PlayAnime(roomLamp);
+        roomLamp.PlayAnime();
         tapCount++;
         // The memo falls on the sixth lamp tap counted after all strings were viewed; isFallMemo
         // then blocks further counting.
@@ -169,7 +169,7 @@ public class Stage5 : GameManager
 
     void FallMemo()
     {
-        MyExtention.PlayAnime(bgMemo);
+        bgMemo.PlayAnime();
         isFallMemo = true;
     }
     void UpMemo()
