@@ -738,7 +738,7 @@ public class BtnManager : Singleton<BtnManager>
         }
 
         //ボタン非表示
-        NGUIExtention.SetActive(btn[3], false);
+        btn[3].SetActive(false);
 
         BtnSetter();
 
@@ -772,7 +772,7 @@ public class BtnManager : Singleton<BtnManager>
         gimmic.SetActive(true);
         if (!btn[2].gameObject.activeSelf)
         {
-            NGUIExtention.SetActive(btn[2], true);
+            btn[2].SetActive(true);
 
         }
         if (!character.words.activeSelf)

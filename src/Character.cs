@@ -214,7 +214,7 @@ public class Character : Singleton<Character>
             isConverSation = false;
             words.SetActive(false);
 
-            NGUIExtention.SetActive(btnManager.wordsClose, false);
+            btnManager.wordsClose.SetActive(false);
             itemManager.DisableItemBoxProtect();
 
             // After a conversation, the zoom's own close button is restored first, and if it is,

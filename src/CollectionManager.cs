@@ -106,7 +106,7 @@ public class CollectionManager : MonoBehaviour {
 	public void OnPressHomeBtn() {
 		// The fade sprite is activated so the fade is visible, and Title loads only once it is
 		// fully opaque.
-		NGUIExtention.SetActive(fadesprite, true);
+		fadesprite.SetActive(true);
 		StartCoroutine(MyEffect.AlphaFade(fadesprite, 0.5f, 255f, () => {
 			Application.LoadLevel("Title");
 		}));
