@@ -206,7 +206,7 @@ public class Stage10 : GameManager
     {
         // SequenceEqual compares order and length, so answer must hold exactly three direction
         // strings in the order they are to be turned.
-        if (Enumerable.SequenceEqual(answer, playerAnswer))
+        if (answer.SequenceEqual(playerAnswer))
         {
             FadeInHint();
         }
@@ -240,8 +240,7 @@ public class Stage10 : GameManager
     {
         // The current line is saved so it can be put back after the 0.8 second wrong-answer
         // message.
-        string pretext;
-        pretext = character.WordsText.text;
+        string pretext = character.WordsText.text;
         character.SetText(LoadStageSerif(1));
 
         // Input is blocked during the message so no page turn can be recorded before the reset.

@@ -386,7 +386,7 @@ public class Stage12 : GameManager
     {
         // Match needs answer to hold the four entries in order, in the same "B"/"W" plus digit
         // form.
-        if (Enumerable.SequenceEqual(answer, playerAnswer))
+        if (answer.SequenceEqual(playerAnswer))
         {
             Match();
         }
@@ -410,8 +410,7 @@ public class Stage12 : GameManager
     /// <returns>The match tenkey.</returns>
     protected override IEnumerator UnMatcTenkey()
     {
-        string pretext;
-        pretext = character.WordsText.text;
+        string pretext = character.WordsText.text;
         character.SetText(LoadStageSerif(2));
 
         // Input is blocked for the 0.8 second message; afterwards the count and answer are cleared
