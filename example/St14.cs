@@ -53,7 +53,7 @@ public static partial class Scenes
         // 部屋4: 観葉植物の陰にタイル
         rig.Put(Tk("st14_tile_A_ssitem", "st14_tile_A", null, 0, 0, 3).Tap3D(), 4, 480, 200);
 
-        // アイテムアップ（"Item" + StageManager.FifteenStage の番号）
+        // アイテムアップ（"Item" + StageManager.FourteenStage の番号）
         string[] names = { "st14_tile_4", "st14_tile_A", "st14_tile_B", "st14_bottol" };
         var items = new SpriteRenderer[names.Length];
         for (int i = 0; i < names.Length; i++)

@@ -220,8 +220,8 @@ public class Stage13 : GameManager {
 		if (isGetProtectionBall) {
 			return;
 		}
-		itemManager.ItemGet ((int)StageManager.ThirteenStage.ball, GameTextData.SoundSwitch.ON);
-		MemoryGetCollection ((int)StageManager.ThirteenStage.ball);
+		itemManager.ItemGet (StageManager.ThirteenStage.ball, GameTextData.SoundSwitch.ON);
+		MemoryGetCollection (StageManager.ThirteenStage.ball);
 		itemManager.UseItemViewDisable ("st6_ball");
 		btnManager.ResetGimmicUp ();
 		bgCandy.SetActive (false);
@@ -327,7 +327,7 @@ public class Stage13 : GameManager {
 		if (isGetCup) {
 			return;
 		}
-		itemManager.ItemGet ((int)StageManager.ThirteenStage.glass, GameTextData.SoundSwitch.ON);
+		itemManager.ItemGet (StageManager.ThirteenStage.glass, GameTextData.SoundSwitch.ON);
 		isGetCup = true;
 
 	}
@@ -373,7 +373,7 @@ public class Stage13 : GameManager {
 		if (isGetDial) {
 			return;
 		}
-		itemManager.ItemGet ((int)StageManager.ThirteenStage.dail, GameTextData.SoundSwitch.ON);
+		itemManager.ItemGet (StageManager.ThirteenStage.dail, GameTextData.SoundSwitch.ON);
 		isGetDial = true;
 	}
 
@@ -424,7 +424,7 @@ public class Stage13 : GameManager {
 		if (isGetCarbon) {
 			return;
 		}
-		itemManager.ItemGet ((int)StageManager.ThirteenStage.carbon, GameTextData.SoundSwitch.ON);
+		itemManager.ItemGet (StageManager.ThirteenStage.carbon, GameTextData.SoundSwitch.ON);
 		isGetCarbon = true;
 	}
 
@@ -450,7 +450,7 @@ public class Stage13 : GameManager {
 	/// </summary>
 	void GetMemo ()
 	{
-		itemManager.ItemGet ((int)StageManager.ThirteenStage.memo, GameTextData.SoundSwitch.ON);
+		itemManager.ItemGet (StageManager.ThirteenStage.memo, GameTextData.SoundSwitch.ON);
         StageClear();
 	}
 

@@ -312,7 +312,7 @@ public class Stage14 : GameManager {
 		if (isGetTile4) {
 			return;
 		}
-		itemManager.ItemGet ((int)StageManager.FifteenStage.tile_4, GameTextData.SoundSwitch.ON);
+		itemManager.ItemGet (StageManager.FourteenStage.tile_4, GameTextData.SoundSwitch.ON);
 		bgOnSofaTile.SetActive (false);
 		isGetTile4 = true;
 	}
@@ -327,7 +327,7 @@ public class Stage14 : GameManager {
 		if (isGetTileA) {
 			return;
 		}
-		itemManager.ItemGet ((int)StageManager.FifteenStage.tile_A, GameTextData.SoundSwitch.ON);
+		itemManager.ItemGet (StageManager.FourteenStage.tile_A, GameTextData.SoundSwitch.ON);
 		isGetTileA = true;
 	}
 
@@ -341,7 +341,7 @@ public class Stage14 : GameManager {
 		if (isGetTileB) {
 			return;
 		}
-		itemManager.ItemGet ((int)StageManager.FifteenStage.tile_B, GameTextData.SoundSwitch.ON);
+		itemManager.ItemGet (StageManager.FourteenStage.tile_B, GameTextData.SoundSwitch.ON);
 		isGetTileB = true;
 	}
 
@@ -358,7 +358,7 @@ public class Stage14 : GameManager {
 		if (isUpBottol) {
 			return;
 		}
-		itemManager.ItemGet ((int)StageManager.FifteenStage.bottol, GameTextData.SoundSwitch.ON);
+		itemManager.ItemGet (StageManager.FourteenStage.bottol, GameTextData.SoundSwitch.ON);
         StageClear();
 		isUpBottol = true;
 	}

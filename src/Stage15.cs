@@ -201,7 +201,7 @@ public class Stage15 : GameManager {
 		if (isGetHandle) {
 			return;
 		}
-		itemManager.ItemGet ((int)StageManager.TenStage.handle, GameTextData.SoundSwitch.ON);
+		itemManager.ItemGet (StageManager.FifteenStage.handle, GameTextData.SoundSwitch.ON);
 		isGetHandle = true;
 	}
 
@@ -216,7 +216,7 @@ public class Stage15 : GameManager {
 		if (isGetMatatabi) {
 			return;
 		}
-		itemManager.ItemGet ((int)StageManager.TenStage.matatabi, GameTextData.SoundSwitch.ON);
+		itemManager.ItemGet (StageManager.FifteenStage.matatabi, GameTextData.SoundSwitch.ON);
 		isGetMatatabi = true;
 	}
 

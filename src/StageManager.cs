@@ -18,7 +18,7 @@ public class StageManager : Singleton<StageManager> {
     }
 
     // ステージ14のアイテム番号（タイルは UnMatchTile で 0～2 の順に戻す）
-    public class FifteenStage {
+    public class FourteenStage {
         public const int tile_4 = 0;
         public const int tile_A = 1;
         public const int tile_B = 2;
@@ -26,7 +26,7 @@ public class StageManager : Singleton<StageManager> {
     }
 
     // ステージ15のアイテム番号
-    public class TenStage {
+    public class FifteenStage {
         public const int handle = 0;
         public const int matatabi = 1;
     }
