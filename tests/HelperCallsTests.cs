@@ -1,4 +1,4 @@
-// Job 31: the effect and helper calls (MyEffect, Effect, MyAction, EscapeGameMethod, PublicMethod) on bare objects.
+// The effect and helper calls (MyEffect, Effect, MyAction, EscapeGameMethod, PublicMethod) on bare objects.
 using UnityEngine;
 using Xunit;
 

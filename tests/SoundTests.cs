@@ -1,4 +1,4 @@
-// The sound manager (job 29) and the legacy scene changer (job 30), played through the example's scenes.
+// The sound manager and the legacy scene changer, played through the example's scenes.
 using System.Linq;
 using UnityEngine;
 using Xunit;

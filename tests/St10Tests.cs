@@ -1,4 +1,4 @@
-// Stage 10 (job 17): the book turned right, left, right shows the hint; the tenkey (1 9 2) on the
+// Stage 10: the book turned right, left, right shows the hint; the tenkey (1 9 2) on the
 // floor box opens it; the vase inside clears the stage.
 using UnityEngine;
 using Xunit;

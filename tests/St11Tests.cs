@@ -1,4 +1,4 @@
-// Stage 11 (job 18): the text lock on the box, the film on the cat food pack, the cat's two rewards.
+// Stage 11: the text lock on the box, the film on the cat food pack, the cat's two rewards.
 using UnityEngine;
 using Xunit;
 

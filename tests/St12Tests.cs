@@ -1,4 +1,4 @@
-// Stage 12 (job 19): the phone that rings until it is taken, its call-sound loop, the piano's melody.
+// Stage 12: the phone that rings until it is taken, its call-sound loop, the piano's melody.
 using System.Linq;
 using Xunit;
 

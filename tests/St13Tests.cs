@@ -1,4 +1,4 @@
-// Job 20: stage 13 (fire, cat's water, dial code, carbon paper, ball pack, memo).
+// Stage 13 (fire, cat's water, dial code, carbon paper, ball pack, memo).
 using System.Linq;
 using UnityEngine;
 using Xunit;

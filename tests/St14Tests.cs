@@ -1,4 +1,4 @@
-// Job 21: stage 14 (35-switch panel, cushions, three tiles in order, fireplace board, bottle).
+// Stage 14 (35-switch panel, cushions, three tiles in order, fireplace board, bottle).
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 22: stage 15, the text lock and door, the wall covers and the two ending routes.
+// Stage 15: the text lock and door, the wall covers and the two ending routes.
 using UnityEngine;
 using Xunit;
 

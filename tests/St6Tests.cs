@@ -1,4 +1,4 @@
-// Job 13: stage 6, the locker's typed word, the cat, the candy pack's ball and the hint book.
+// Stage 6: the locker's typed word, the cat, the candy pack's ball and the hint book.
 using System.Linq;
 using UnityEngine;
 using Xunit;

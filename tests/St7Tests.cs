@@ -1,4 +1,4 @@
-// Job 14: stage 7, the opening line, the driver, the screws' order, the cover and the memo.
+// Stage 7: the opening line, the driver, the screws' order, the cover and the memo.
 using UnityEngine;
 using Xunit;
 

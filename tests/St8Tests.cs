@@ -1,4 +1,4 @@
-// Job 15: stage 8, the safe's number buttons, the tilt that shows the picture, the sauce and the balls.
+// Stage 8: the safe's number buttons, the tilt that shows the picture, the sauce and the balls.
 using UnityEngine;
 using Xunit;
 

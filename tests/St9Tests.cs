@@ -1,4 +1,4 @@
-// Stage 9 (job 16): three paper pieces pinned on the locker, a tilt in room 1 opens it, its step
+// Stage 9: three paper pieces pinned on the locker, a tilt in room 1 opens it, its step
 // set under the memo lets the memo be taken.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 4-7 on stages 1 and 2: playing a stage, the tenkey, menu/memo/hint/report/review/pause, stage
+// Stages 1 and 2: playing a stage, the tenkey, menu/memo/hint/report/review/pause, stage
 // clear; then the rules they rest on.
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 8-12: stages 1 to 5 played from their start to the joint panel, and the rules they rest on.
+// Stages 1 to 5 played from their start to the joint panel, and the rules they rest on.
 using UnityEngine;
 using Xunit;
 
