@@ -176,12 +176,12 @@ public class GameManager : Singleton<GameManager>
     {
         // An unknown or missing value leaves clearPhaseType at its default, popUp, because popUp
         // is the first enum member.
-        string str = PlayerPrefs.GetString("show_joint_type", "popup");
-        if (str == "popup")
+        string jointType = PlayerPrefs.GetString("show_joint_type", "popup");
+        if (jointType == "popup")
         {
             clearPhaseType = ClearPhaseType.popUp;
         }
-        else if (str == "fade")
+        else if (jointType == "fade")
         {
             clearPhaseType = ClearPhaseType.fade;
         }

@@ -22,12 +22,12 @@ public class SeceneChange : MonoBehaviour {
         {
                 // Scene objects must be named Clear1..Clear10; a missing one throws once its stage
                 // counts as cleared.
-                GameObject[] obj = new GameObject[10];
-                for (int i = 0; i < obj.Length; i++)
+                GameObject[] clearMarks = new GameObject[10];
+                for (int i = 0; i < clearMarks.Length; i++)
                 {
-                    obj[i] = GameObject.Find("Clear" + (i + 1));
+                    clearMarks[i] = GameObject.Find("Clear" + (i + 1));
                     if(ClearStage>=(i+1))
-                    obj[i].renderer.enabled=true;
+                    clearMarks[i].renderer.enabled=true;
                 }
         }
     }

@@ -238,12 +238,12 @@ public class Stage13 : GameManager {
 	{
 
 
-		int num = int.Parse (_hit.name.Replace ("PushDial", string.Empty));
-		StartCoroutine (MyEffect.PushShowEffect (pushSprite [num], 0.1f));
+		int dialNo = int.Parse (_hit.name.Replace ("PushDial", string.Empty));
+		StartCoroutine (MyEffect.PushShowEffect (pushSprite [dialNo], 0.1f));
 
 		// tapCount runs 0..6; the seventh tap fills playerAnswer[6] and triggers the check instead
 		// of advancing.
-		playerAnswer [tapCount] = num;
+		playerAnswer [tapCount] = dialNo;
 
 		AudioController.Play ("矢印・テンキーボタン");
 

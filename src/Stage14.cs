@@ -196,13 +196,13 @@ public class Stage14 : GameManager {
 
 		if (isUse) {
 			_hit.InVailCollider ();
-			int num = int.Parse (_hit.name.Replace ("SetTile", string.Empty));
+			int tileNo = int.Parse (_hit.name.Replace ("SetTile", string.Empty));
 
 			string useItemName = itemManager.GetUsingItemName ();
 			itemManager.UseItemViewDisable (useItemName);
-			setTile [num].SetSprite (useItemName);
-			if (!setTile [num].isRenderer ()) {
-				setTile [num].Show ();
+			setTile [tileNo].SetSprite (useItemName);
+			if (!setTile [tileNo].isRenderer ()) {
+				setTile [tileNo].Show ();
 			}
 			if (setCount == 2) {
 				CheckTile ();

@@ -226,11 +226,11 @@ public class Stage15 : GameManager {
 	/// </summary>
 	void RemoveWallCaver (Transform _hit)
 	{
-		int num = int.Parse (_hit.name.Replace ("st15_wall_Cover", string.Empty));
+		int coverNo = int.Parse (_hit.name.Replace ("st15_wall_Cover", string.Empty));
 
 		if (itemManager.UseItemCheck ("st15_handle")) {
 			_hit.SetActive (false);
-			if (num == 2) {
+			if (coverNo == 2) {
 				JudgeEndRoot ();
 				
 			}
